@@ -401,9 +401,9 @@ namespace PackagerInternal
                     if (Path.GetFileName(filename).ToLower() == "thumbs.db")
                         continue;
 
-			        // Package paths keep everything from the first "Flow\" onward. If the source
-			        // path has no such segment, Substring throws and that file is skipped.
-			        int stringStart = filename.IndexOf("Flow\\");
+			        // Package paths keep the path below sourceDir, from the Flow folder onward,
+			        // whichever separator the listing uses after the folder that was passed in.
+			        int stringStart = sourceDir.Length;
 			        try
 			        {
 			            string filenamePart = filename.Substring(stringStart);
@@ -504,15 +504,15 @@ namespace PackagerInternal
                     if (Path.GetFileName(filename).ToLower() == "thumbs.db")
                         continue;
 
-		            // Package paths keep everything from the TORVALIX segment onward. Files
-		            // outside it fail here and are skipped. Each file's extension is registered so
+		            // Package paths keep the path below the KNFB temp folder and put it under
+		            // TORVALIX, beside the other parts. Each file's extension is registered so
 		            // the package knows its content type.
-		            int stringStart = filename.IndexOf("TORVALIX\\");
+		            int stringStart = (tempDir + @"\KNFB\").Length;
 		            try
 		            {
 		                string filenamePart = filename.Substring(stringStart);
                         update.RegisterFileType(Path.GetExtension(filename).TrimStart('.'));
-		                update.AddFile(filename, @"Documents\1\Other\" + filenamePart, @"");
+		                update.AddFile(filename, @"Documents\1\Other\TORVALIX\" + filenamePart, @"");
 		            }
 		            catch (Exception)
 		            {

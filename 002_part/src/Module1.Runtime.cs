@@ -1,0 +1,300 @@
+internal static partial class Module1
+{
+    // Head of the facet list that AddFacet pushes onto and TidyFacets frees.
+    internal static unsafe std._Fac_node* zd;
+
+    // The process exit list, as _initatexit_m sets it up: capacity in entries, then the begin and
+    // end pointers, stored encoded.
+    internal static uint ze;
+
+    internal static unsafe void** zf;
+
+    internal static unsafe void** zg;
+
+    // Start-up flags: process start-up done (ym), the flag GetInitFlag reports (yn), native
+    // start-up done (yo) and the C runtime started by this module (yx).
+    internal static bool ym;
+
+    internal static bool yn;
+
+    internal static bool yo;
+
+    internal static bool yx;
+
+    // The number of domains that have loaded the module.
+    internal static int yp;
+
+    // uint.MaxValue: no reason recorded.
+    internal static uint __native_dllmain_reason = uint.MaxValue;
+
+    internal static uint __native_vcclrit_reason = uint.MaxValue;
+
+    internal static __enative_startup_state __native_startup_state;
+
+    /// <summary>
+    /// The lock object behind LockHandle, or null when no lock has been stored.
+    /// </summary>
+    internal static object ave()
+    {
+        System.ValueType handle = GetLockHandle();
+        return handle == null ? null : ((System.Runtime.InteropServices.GCHandle)handle).Target;
+    }
+
+    internal static unsafe void avd(object value)
+    {
+        LockHandle = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(value)).ToPointer();
+    }
+
+    internal static unsafe void avf()
+    {
+        System.ValueType handle = GetLockHandle();
+        if (handle != null)
+        {
+            ((System.Runtime.InteropServices.GCHandle)handle).Free();
+            LockHandle = null;
+        }
+    }
+
+    [System.Security.SecurityCriticalAttribute]
+    internal static unsafe int _atexit_m_appdomain(delegate*<void> func)
+    {
+        fixed (uint* size = &__exit_list_size_app_domain)
+        fixed (void*** end = &__onexitend_app_domain)
+        fixed (void*** begin = &__onexitbegin_app_domain)
+        {
+            return _atexit_helper(func, size, end, begin);
+        }
+    }
+
+    [System.Security.SecurityCriticalAttribute]
+    internal static unsafe void _app_exit_callback()
+    {
+        fixed (uint* size = &__exit_list_size_app_domain)
+        fixed (void*** end = &__onexitend_app_domain)
+        fixed (void*** begin = &__onexitbegin_app_domain)
+        {
+            RunExitList(size, end, begin);
+        }
+    }
+
+    [System.Security.SecurityCriticalAttribute]
+    internal static unsafe void _exit_callback()
+    {
+        fixed (uint* size = &ze)
+        fixed (void*** end = &zg)
+        fixed (void*** begin = &zf)
+        {
+            RunExitList(size, end, begin);
+        }
+    }
+
+    /// <summary>
+    /// Runs the functions of an exit list, newest first, then frees the list and gives back the
+    /// lock reference that setting it up took. A list with no capacity was never set up.
+    /// </summary>
+    private static unsafe void RunExitList(uint* __pexit_list_size, void*** __ponexitend_e, void*** __ponexitbegin_e)
+    {
+        if (*__pexit_list_size == 0u)
+        {
+            return;
+        }
+        void** begin = (void**)DecodePointer((void*)*__ponexitbegin_e);
+        void** end = (void**)DecodePointer((void*)*__ponexitend_e);
+        try
+        {
+            while (--end >= begin)
+            {
+                if (*end != null)
+                {
+                    ((delegate*<void>)*end)();
+                }
+            }
+        }
+        finally
+        {
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(new System.IntPtr((void*)begin));
+            *__ponexitbegin_e = null;
+            *__ponexitend_e = null;
+            *__pexit_list_size = 0u;
+            ReleaseLock();
+        }
+    }
+
+    // The module has process-wide start-up work: its process exit list.
+    internal static bool asq()
+    {
+        return true;
+    }
+
+    // The module has native start-up work: the C runtime of its native half.
+    internal static bool asr()
+    {
+        return true;
+    }
+
+    // Runs KeepAliveCallback in the default domain, the only one in this process.
+    [System.Security.SecurityCriticalAttribute]
+    internal static unsafe void asu()
+    {
+        KeepAliveCallback(null);
+    }
+
+    /// <summary>
+    /// The start-up stages, in order. Each names itself on the handle before its work, so a
+    /// failure reports the stage it happened in.
+    /// </summary>
+    [System.Security.SecurityCriticalAttribute]
+    internal static unsafe void ati(b.LanguageSupport* p)
+    {
+        InitializeDefaultDomain(p);
+        if (ShouldInitialize())
+        {
+            SetHandleTarget((ib*)p, "The C++ module failed to load during native initialization.\n");
+            if (!IsSafeToRunManagedInit())
+            {
+                throw new System.InvalidOperationException("Managed start-up cannot run inside the loader's process attach or detach.");
+            }
+            if (asr() && !yo && (int)__native_startup_state == 0)
+            {
+                yo = true;
+                yx = true;
+            }
+            SetHandleTarget((ib*)p, "The C++ module failed to load during process initialization.\n");
+            if (asq() && !ym)
+            {
+                _initatexit_m();
+                ym = true;
+            }
+        }
+        SetHandleTarget((ib*)p, "The C++ module failed to load during appdomain initialization.\n");
+        _initatexit_app_domain();
+        DomainInitialized = 1;
+        RegisterUnloadHandler(p);
+    }
+
+    // The last domain's unload: the process exit callback, when process or native start-up ran.
+    [System.Security.SecurityCriticalAttribute]
+    internal static unsafe void atl()
+    {
+        if (ym || yo)
+        {
+            ExitCallback(null);
+        }
+    }
+
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe std.af* zx(std.af* p0, ushort* p1, uint p2);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe std.af* zx(std.af* p0, std.af* p1, uint p2, uint p3);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe std.iz* auj(std.iz* p0, std.iz* p1, uint p2, uint p3);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe char* ayn(std.iz* p0);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void* aae(uint p0, int p1);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void* ajq(uint p0, int p1);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void* ajs(uint p0, int p1);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void* aqc(uint p0, int p1);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void* ava(uint p0, int p1);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void agy(std.dy* p0, uint p1);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void ape(std.bi* p0, uint p1);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void aof(std.bi* p0);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void ard(std.bi* p0, uint p1, QUARK.FILE_SYS.IDir** p2);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void agr(std.bn* p0);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void aga(std.bb* p0);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void aiz(std.bq* p0);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void aka(std.bq* p0);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe std.bv._Node* ayl(std.bn* p0, _GUID* p1);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe std.bv._Node* aiu(std.bn* p0, _GUID* p1);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe std.bv._Node* akg(std.bw* p0, std.br* p1);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe std.bo* ajt(std.bn* p0, std.bo* p1, std.ax p2, std.bv._Node* p3);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe void aua(std._Fac_node* p0);
+
+    [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    internal extern static unsafe uint aqr(QUARK.FILE_SYS.SystemDirContainer* p0, int p1, QUARK.ba* p2);
+}

@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using Xunit;
+
+namespace Packager.Tests
+{
+    public unsafe class Module1Tests
+    {
+        static readonly List<string> calls = new List<string>();
+
+        static void First() { calls.Add("first"); }
+        static void Middle() { calls.Add("middle"); }
+        static void Last() { calls.Add("last"); }
+
+        /// <summary>A WDir or WFile block: its slot at offset 24 holds a GCHandle to info.</summary>
+        static IntPtr Wrap(FileSystemInfo info)
+        {
+            IntPtr block = Marshal.AllocHGlobal(32);
+            *(IntPtr*)((byte*)block + 24) = GCHandle.ToIntPtr(GCHandle.Alloc(info));
+            return block;
+        }
+
+        // Module1's times count seconds from 1904, as FILETIME's 100 ns ticks from 1601.
+        static long FileTime(_FILETIME* time)
+        {
+            return *(long*)time;
+        }
+
+        [Fact]
+        public void FolderOperations()
+        {
+            string path = TestFiles.NewFolder() + "made";
+            QUARK.FILE_SYS.WDir* dir = (QUARK.FILE_SYS.WDir*)Wrap(new DirectoryInfo(path));
+            Assert.False(Module1.DirectoryExists(dir));
+            Assert.Equal(0, Module1.CreateDirectory(dir));
+            Assert.True(Module1.DirectoryExists(dir));
+            Assert.Equal(10, Module1.CreateDirectory(dir));
+
+            byte hidden = 9;
+            Assert.Equal(0, Module1.DirectoryIsHidden(dir, &hidden));
+            Assert.Equal(0, hidden);
+            QUARK.FILE_SYS.WDir* dotted = (QUARK.FILE_SYS.WDir*)Wrap(Directory.CreateDirectory(path + "/.hidden"));
+            Assert.Equal(0, Module1.DirectoryIsHidden(dotted, &hidden));
+            Assert.Equal(1, hidden);
+
+            byte* flags = stackalloc byte[3];
+            Assert.Equal(0, Module1.GetDirectoryPermissions(dir, (QUARK.FILE_SYS.FileAttribs*)flags));
+            Assert.Equal(new byte[] { 6, 6, 6 }, new[] { flags[0], flags[1], flags[2] });
+            ulong size = 5;
+            Assert.Equal(0, Module1.GetDirectorySize(dir, &size));
+            Assert.Equal(0UL, size);
+
+            long time;
+            Module1.DirTimeToFileTime(dir, (_FILETIME*)&time, 86400);
+            Assert.Equal(new DateTime(1904, 1, 2, 0, 0, 0, DateTimeKind.Utc).ToFileTimeUtc(), time);
+
+            Assert.Equal(0, Module1.DeleteDirectory(dir));
+            Assert.False(Directory.Exists(path));
+        }
+
+        [Fact]
+        public void FileOperations()
+        {
+            string folder = TestFiles.NewFolder();
+            string path = TestFiles.Write(folder + "file.txt", "old text");
+            QUARK.FILE_SYS.WFile* file = (QUARK.FILE_SYS.WFile*)Wrap(new FileInfo(path));
+            Assert.Equal(0, Module1.CreateEmptyFile(file));
+            Assert.Equal(0, new FileInfo(path).Length);
+            File.WriteAllText(path, "abc");
+            ulong size = 0;
+            Assert.Equal(0, Module1.GetFileSize(file, &size));
+            Assert.Equal(3UL, size);
+            Assert.True(Module1.FileExists(file));
+            Assert.False(Module1.FileIsDirectory(file));
+            Assert.True(Module1.FileIsDirectory((QUARK.FILE_SYS.WFile*)Wrap(new FileInfo(folder))));
+
+            byte hidden = 9;
+            Assert.Equal(0, Module1.FileIsHidden(file, &hidden));
+            Assert.Equal(0, hidden);
+            QUARK.FILE_SYS.WFile* dotted = (QUARK.FILE_SYS.WFile*)Wrap(new FileInfo(TestFiles.Write(folder + ".dot", "")));
+            Assert.Equal(0, Module1.FileIsHidden(dotted, &hidden));
+            Assert.Equal(1, hidden);
+            byte* flags = stackalloc byte[3];
+            Assert.Equal(0, Module1.GetFilePermissions(file, (QUARK.FILE_SYS.FileAttribs*)flags));
+            Assert.Equal(new byte[] { 6, 6, 6 }, new[] { flags[0], flags[1], flags[2] });
+
+            IntPtr* block = stackalloc IntPtr[4];
+            QUARK.STRING.CoreString* target = (QUARK.STRING.CoreString*)block;
+            fixed (char* chars = folder + "copy.txt")
+            {
+                Module1.ConstructString(target, (ushort*)chars);
+            }
+            Assert.Equal(0, Module1.CopyFile(file, target));
+            Assert.Equal("abc", File.ReadAllText(folder + "copy.txt"));
+            Assert.Equal(18, Module1.CopyFile(file, target));
+            Module1.DestroyString(target);
+
+            long time;
+            Module1.FileDateToFileTime(file, (_FILETIME*)&time, 0);
+            Assert.Equal(new DateTime(1904, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToFileTimeUtc(), time);
+
+            Assert.Equal(0, Module1.DeleteFile(file));
+            Assert.False(Module1.FileExists(file));
+            Assert.Equal(0, Module1.DeleteFile(file));
+        }
+
+        [Fact]
+        public void GuidsOrderByUnsignedWordsAndConvert()
+        {
+            uint* low = stackalloc uint[] { 1u, 0xFFFFFFFFu, 0xFFFFFFFFu, 0xFFFFFFFFu };
+            uint* high = stackalloc uint[] { 0x80000000u, 0u, 0u, 0u };
+            uint* next = stackalloc uint[] { 1u, 0xFFFFFFFFu, 0xFFFFFFFFu, 0xFFFFFFFEu };
+            Assert.True(Module1.IsLessThanGUID((_GUID*)low, (_GUID*)high));
+            Assert.False(Module1.IsLessThanGUID((_GUID*)high, (_GUID*)low));
+            Assert.True(Module1.IsLessThanGUID((_GUID*)next, (_GUID*)low));
+            Assert.False(Module1.IsLessThanGUID((_GUID*)low, (_GUID*)low));
+            Assert.Equal(1, Module1.IsEqualGUID((_GUID*)low, (_GUID*)low));
+            Assert.Equal(0, Module1.IsEqualGUID((_GUID*)low, (_GUID*)next));
+
+            Guid guid = new Guid("0f8fad5b-d9cb-469f-a165-70867728950e");
+            Assert.Equal(guid, Module1.ToGuid((_GUID*)&guid));
+        }
+
+        [Fact]
+        public void LockAndExitLists()
+        {
+            Assert.False(Module1.TryEnterLock());
+            Module1.AddLockReference();
+            Assert.True(Module1.TryEnterLock());
+            Assert.True(Module1.TryExitLock());
+            Module1.ReleaseLockReference();
+            Assert.False(Module1.TryExitLock());
+
+            calls.Clear();
+            Module1._initatexit_app_domain();
+            Assert.Equal(-1, Module1._atexit_m_appdomain(null));
+            Assert.Equal(0, Module1._atexit_m_appdomain(&First));
+            for (int i = 0; i < 38; i++)
+                Assert.Equal(0, Module1._atexit_m_appdomain(&Middle));
+            Assert.Equal(0, Module1._atexit_m_appdomain(&Last));
+            Assert.True(Module1.__exit_list_size_app_domain > 32u);
+
+            Module1.RunAppDomainExitCallbacks();
+            Assert.Equal(40, calls.Count);
+            Assert.Equal("last", calls[0]);
+            Assert.Equal("middle", calls[38]);
+            Assert.Equal("first", calls[39]);
+            // The list gave back its lock reference, so nothing more can be registered.
+            Assert.False(Module1.IsLockCreated());
+            Assert.Equal(-1, Module1._atexit_m_appdomain(&First));
+        }
+
+        [Fact]
+        public void StartUpRunsTheStagesAndUnloadRunsTheExitListsOnce()
+        {
+            calls.Clear();
+            IntPtr handle;
+            b.LanguageSupport* support = (b.LanguageSupport*)&handle;
+            Module1.ConstructLanguageSupport(support);
+            try
+            {
+                Module1.InitializeLanguageSupport(support);
+                Assert.Equal(1, Module1.DomainInitialized);
+                Assert.Equal(1, Module1.yp);
+                Assert.Equal("The C++ module failed to load during registration for the unload events.\n", Module1.GetHandleTarget((ib*)support));
+                Assert.Equal(0, Module1._atexit_m_appdomain(&First));
+                fixed (uint* size = &Module1.ze)
+                fixed (void*** end = &Module1.zg)
+                fixed (void*** begin = &Module1.zf)
+                {
+                    Assert.Equal(0, Module1._atexit_helper(&Last, size, end, begin));
+                }
+
+                Module1.OnDomainUnload(null, EventArgs.Empty);
+                Module1.OnDomainUnload(null, EventArgs.Empty);
+
+                Assert.Equal(new[] { "first", "last" }, calls);
+                Assert.Equal(0, Module1.yp);
+                Assert.False(Module1.ym || Module1.yo || Module1.yx);
+            }
+            finally
+            {
+                Module1.DestroyLanguageSupport(support);
+                Module1.ResetDomainInitialized();
+                Module1.ResetUnloadStarted();
+            }
+        }
+
+        [Fact]
+        public void StartUpInsideTheLoaderFailsWithTheStageItReached()
+        {
+            IntPtr handle;
+            b.LanguageSupport* support = (b.LanguageSupport*)&handle;
+            Module1.ConstructLanguageSupport(support);
+            Module1.__native_dllmain_reason = 1u;
+            try
+            {
+                Module1.InitializeLanguageSupport(support);
+                Assert.True(false, "start-up went on inside process attach");
+            }
+            catch (b.ModuleLoadException failure)
+            {
+                Assert.Equal("The C++ module failed to load during native initialization.\n", failure.Message);
+                Assert.IsType<InvalidOperationException>(failure.InnerException);
+                Assert.Equal(0, Module1.yp);
+            }
+            finally
+            {
+                Module1.__native_dllmain_reason = uint.MaxValue;
+                Module1.DestroyLanguageSupport(support);
+            }
+        }
+    }
+}
