@@ -49,11 +49,11 @@ namespace Packager.Tests
         }
 
         [Fact]
-        public void BlioCommandEmbedsBookDataAndEnhancedContent()
+        public void BlioCommandEmbedsTheBookData()
         {
             string source = TestFiles.NewFolder();
             string dest = TestFiles.NewFolder();
-            string assets = TestFiles.NewFolder();
+            TestFiles.Write(source + "AssetList.xml", "<AssetList/>");
             TestFiles.Write(source + "Metadata.xml", "<Metadata><SpineDepth>#SPINEDEPTH#</SpineDepth></Metadata>");
             TestFiles.Image(source + "SpineArt.jpg", 37, 500, ImageFormat.Jpeg);
             TestFiles.Image(source + "CoverArt.jpg", 300, 500, ImageFormat.Jpeg);
@@ -63,6 +63,37 @@ namespace Packager.Tests
             TestFiles.Write(source + "Flow/Sub/part.xml", "<Part/>");
             TestFiles.Image(source + "Thumbnails/1.jpg", 10, 14, ImageFormat.Jpeg);
             TestFiles.Image(source + "Thumbnails/2.jpg", 10, 14, ImageFormat.Jpeg);
+            string xps = Package(TestFiles.NewFolder() + "in.xps");
+
+            Assert.Equal(0, Blio(source, dest, xps));
+
+            Assert.Contains("<SpineDepth>37</SpineDepth>", File.ReadAllText(source + "Metadata.xml"));
+            Assert.False(Directory.Exists(AssetList.tempDir));
+            using (ZipArchive zip = ZipFile.OpenRead(dest + "book.xps"))
+            {
+                string[] parts = zip.Entries.Select(e => e.FullName).ToArray();
+                foreach (string part in new[] { "TableOfContents.xml", "Metadata.xml", "Flow/flow.xml", "Flow/Sub/part.xml", "SpineArt.jpg", "CoverArt.jpg", "BackArt.jpg" })
+                    Assert.Contains(Other + part, parts);
+                Assert.Contains("Documents/1/Metadata/1.jpg", parts);
+                Assert.Contains("Documents/1/Metadata/2.jpg", parts);
+                Assert.Contains("<SpineDepth>37</SpineDepth>", TestFiles.ReadText(zip, Other + "Metadata.xml"));
+                Assert.Equal(new[] { "1", "2" }, TestFiles.ReadXml(zip, Other + "PageNumbers.xml").Root.Elements("Page").Select(p => (string)p.Attribute("Folio")));
+
+                XElement types = TestFiles.ReadXml(zip, "[Content_Types].xml").Root;
+                Assert.Contains(types.Elements(Types + "Override"), o => (string)o.Attribute("PartName") == "/" + Other + "SpineArt.jpg");
+                var defaults = types.Elements(Types + "Default").ToDictionary(d => (string)d.Attribute("Extension"), d => (string)d.Attribute("ContentType"));
+                Assert.Equal("text/xml", defaults["xml"]);
+                Assert.Equal("image/jpeg", defaults["jpg"]);
+                Assert.Equal("application/vnd.ms-package.xps-fixedpage+xml", defaults["fpage"]);
+            }
+        }
+
+        [Fact]
+        public void BlioCommandEmbedsEnhancedContent()
+        {
+            string source = TestFiles.NewFolder();
+            string dest = TestFiles.NewFolder();
+            string assets = TestFiles.NewFolder();
             string movie = TestFiles.Movie(assets + "movie.mp4", 320, 240);
             string preview = TestFiles.Image(assets + "preview.png", 8, 6, ImageFormat.Png);
             TestFiles.Image(assets + "slides/a.png", 4, 4, ImageFormat.Png);
@@ -83,17 +114,10 @@ namespace Packager.Tests
 
             Assert.Equal(0, Blio(source, dest, xps));
 
-            Assert.Contains("<SpineDepth>37</SpineDepth>", File.ReadAllText(source + "Metadata.xml"));
             Assert.False(Directory.Exists(AssetList.tempDir));
             using (ZipArchive zip = ZipFile.OpenRead(dest + "book.xps"))
             {
                 string[] parts = zip.Entries.Select(e => e.FullName).ToArray();
-                foreach (string part in new[] { "TableOfContents.xml", "Metadata.xml", "Flow/flow.xml", "Flow/Sub/part.xml", "SpineArt.jpg", "CoverArt.jpg", "BackArt.jpg" })
-                    Assert.Contains(Other + part, parts);
-                Assert.Contains("Documents/1/Metadata/1.jpg", parts);
-                Assert.Contains("<SpineDepth>37</SpineDepth>", TestFiles.ReadText(zip, Other + "Metadata.xml"));
-                Assert.Equal(new[] { "1", "2" }, TestFiles.ReadXml(zip, Other + "PageNumbers.xml").Root.Elements("Page").Select(p => (string)p.Attribute("Folio")));
-
                 XElement[] videos = TestFiles.ReadXml(zip, Enhanced + "VideoContent.xml").Descendants("Videoinfo").ToArray();
                 Assert.Single(videos);
                 Assert.Equal(new[] { "0", "96", "48", "400", "200" },
@@ -118,14 +142,12 @@ namespace Packager.Tests
                 string embedded = pages[3].Split(new[] { "src=\"" }, StringSplitOptions.None)[1].Split('"')[0];
                 Assert.Contains(Enhanced + "OverlayAssets/Html/" + embedded, parts);
                 Assert.Contains(Enhanced + "OverlayAssets/Html/" + embedded.Replace("page.html", "pic.png"), parts);
+                Assert.DoesNotContain(parts, part => part.EndsWith("SlideViewer.html") || part.EndsWith("HtmlViewer.html"));
 
-                XElement types = TestFiles.ReadXml(zip, "[Content_Types].xml").Root;
-                Assert.Contains(types.Elements(Types + "Override"), o => (string)o.Attribute("PartName") == "/" + Other + "SpineArt.jpg");
-                var defaults = types.Elements(Types + "Default").ToDictionary(d => (string)d.Attribute("Extension"), d => (string)d.Attribute("ContentType"));
+                var defaults = TestFiles.ReadXml(zip, "[Content_Types].xml").Root.Elements(Types + "Default")
+                    .ToDictionary(d => (string)d.Attribute("Extension"), d => (string)d.Attribute("ContentType"));
                 Assert.Equal("video/mp4", defaults["mp4"]);
                 Assert.Equal("image/png", defaults["png"]);
-                Assert.Equal("text/xml", defaults["xml"]);
-                Assert.Equal("application/vnd.ms-package.xps-fixedpage+xml", defaults["fpage"]);
             }
         }
 

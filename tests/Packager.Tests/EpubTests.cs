@@ -17,16 +17,14 @@ namespace Packager.Tests
         static readonly XNamespace Dc = "http://purl.org/dc/elements/1.1/";
         static readonly XNamespace Xhtml = "http://www.w3.org/1999/xhtml";
 
-        const string VideoFlow = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+        const string MediaFlow = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
             "<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.1//EN\" \"http://www.w3.org/TR/xhtml11/DTD/xhtml11.dtd\">\n" +
             "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>One</title></head><body>" +
-            "<video id=\"box1\" controls=\"controls\"></video><audio id=\"box2\"></audio></body></html>";
-        const string PlainFlow = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
-            "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>Two</title></head><body><p>Two</p></body></html>";
+            "<video id=\"wide\"></video><video id=\"narrow\"></video><audio id=\"sound\"></audio></body></html>";
 
-        static string AssetList(params string[] assets)
+        static string Flow(string title)
         {
-            return "<AssetList>" + string.Concat(assets) + "</AssetList>";
+            return "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>" + title + "</title></head><body><p>" + title + "</p></body></html>";
         }
 
         static string MediaAsset(string type, string boxID, string path)
@@ -39,23 +37,29 @@ namespace Packager.Tests
             return Program.Main(new[] { "epub", source, dest, "book.epub", version });
         }
 
+        static byte[] Read(ZipArchive zip, string name)
+        {
+            using (MemoryStream copy = new MemoryStream())
+            {
+                zip.GetEntry(name).Open().CopyTo(copy);
+                return copy.ToArray();
+            }
+        }
+
         [Fact]
-        public void EpubCommandPackagesFlowsMediaAndMetadata()
+        public void EpubCommandPackagesFlowsImagesAndMetadata()
         {
             string source = TestFiles.NewFolder();
             string dest = TestFiles.NewFolder();
-            TestFiles.Write(source + "OEBPS/Flow_0.xhtml", VideoFlow);
-            TestFiles.Write(source + "OEBPS/Flow_1.xhtml", PlainFlow);
-            TestFiles.Write(source + "OEBPS/nav.html", "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>Contents</title></head><body/></html>");
+            TestFiles.Write(source + "AssetList.xml", "<AssetList/>");
+            TestFiles.Write(source + "OEBPS/Flow_0.xhtml", Flow("One"));
+            TestFiles.Write(source + "OEBPS/Flow_1.xhtml", Flow("Two"));
+            TestFiles.Write(source + "OEBPS/nav.html", Flow("Contents"));
             TestFiles.Image(source + "OEBPS/images/pic.png", 20, 10, ImageFormat.Png);
             string cover = TestFiles.Image(source + "OEBPS/images/cover.png", 30, 40, ImageFormat.Png);
             TestFiles.Write(source + "OEBPS/Metadata.xml", "<Metadata><BookTitle Name=\"A Title\"/><BookCreator Author=\"An Author\"/>" +
-                "<BookIdentifier ISBN=\"978-3-16-148410-0\"/><BookPublisher Name=\"A Press\"/><BookDescription>About it</BookDescription>" +
-                "<BookLanguage>fr</BookLanguage><BookSubjects><Subject Keyword=\"poems\"/></BookSubjects><StoryDirection Type=\"VERTICAL\"/>" +
-                "<ContentGeneratorName Name=\"Layout 9\"/></Metadata>");
-            string movie = TestFiles.Movie(source + "movie.mp4", 1096, 600);
-            string sound = TestFiles.Write(source + "sound.mp3", "not really sound");
-            TestFiles.Write(source + "AssetList.xml", AssetList(MediaAsset("video", "box1", movie), MediaAsset("audio", "box2", sound)));
+                "<BookIdentifier ISBN=\"978-3-16-148410-0\"/><BookLanguage>fr</BookLanguage><BookSubjects><Subject Keyword=\"poems\"/></BookSubjects>" +
+                "<StoryDirection Type=\"VERTICAL\"/><ContentGeneratorName Name=\"Layout 9\"/></Metadata>");
 
             Assert.Equal(0, Epub(source, dest, "3"));
 
@@ -65,6 +69,8 @@ namespace Packager.Tests
             Assert.Equal(0, epub[8] | epub[9] << 8);
             using (ZipArchive zip = new ZipArchive(new MemoryStream(epub)))
             {
+                Assert.Equal("application/epub+zip", TestFiles.ReadText(zip, "mimetype"));
+                Assert.Contains("full-path=\"OEBPS/content.opf\"", TestFiles.ReadText(zip, "META-INF/container.xml"));
                 XElement opf = TestFiles.ReadXml(zip, "OEBPS/content.opf").Root;
                 XElement metadata = opf.Element(Opf + "metadata");
                 Assert.Equal("A Title", (string)metadata.Element(Dc + "title"));
@@ -73,47 +79,58 @@ namespace Packager.Tests
                 Assert.Equal("fr", (string)metadata.Element(Dc + "language"));
                 Assert.Equal(new[] { "poems" }, metadata.Elements(Dc + "subject").Select(s => (string)s));
                 Assert.Contains(metadata.Elements(Opf + "meta"), m => (string)m.Attribute("content") == "Layout 9");
-                Assert.Equal("rtl", (string)opf.Element(Opf + "spine").Attribute("page-progression-direction"));
 
                 var items = opf.Element(Opf + "manifest").Elements(Opf + "item").ToDictionary(i => (string)i.Attribute("href"), i => i);
+                Assert.Equal(new[] { "toc.ncx", "cover.html", "images/cover.png", "Flow_0.xhtml", "Flow_1.xhtml", "nav.html", "images/pic.png" }.OrderBy(h => h), items.Keys.OrderBy(h => h));
                 Assert.Equal("application/xhtml+xml", (string)items["Flow_0.xhtml"].Attribute("media-type"));
                 Assert.Equal("scripted", (string)items["Flow_1.xhtml"].Attribute("properties"));
                 Assert.Equal("nav", (string)items["nav.html"].Attribute("properties"));
                 Assert.Equal("navpoint-pic", (string)items["images/pic.png"].Attribute("id"));
-                Assert.Equal("application/xhtml+xml", (string)items["cover.html"].Attribute("media-type"));
-                string movieHref = items.Keys.Single(href => href.EndsWith(".mp4"));
-                string soundHref = items.Keys.Single(href => href.EndsWith(".mp3"));
-                Assert.Equal("video/mp4", (string)items[movieHref].Attribute("media-type"));
-                Assert.Equal("audio/mpeg", (string)items[soundHref].Attribute("media-type"));
-                Assert.Equal(new[] { "cover", "nav", "Flow_0", "Flow_1" },
-                    opf.Element(Opf + "spine").Elements(Opf + "itemref").Select(i => (string)i.Attribute("idref")));
-
-                XElement body = TestFiles.ReadXml(zip, "OEBPS/Flow_0.xhtml").Root.Element(Xhtml + "body");
-                XElement video = body.Element(Xhtml + "video");
-                Assert.Equal(movieHref, (string)video.Attribute("src"));
-                Assert.Equal("100%", (string)video.Attribute("width"));
-                Assert.Equal("37.5%", (string)video.Attribute("height"));
-                Assert.Equal(soundHref, (string)body.Element(Xhtml + "audio").Attribute("src"));
-                Assert.NotNull(zip.GetEntry("OEBPS/" + movieHref));
-                Assert.NotNull(zip.GetEntry("OEBPS/" + soundHref));
+                XElement spine = opf.Element(Opf + "spine");
+                Assert.Equal("rtl", (string)spine.Attribute("page-progression-direction"));
+                Assert.Equal(new[] { "cover", "nav", "Flow_0", "Flow_1" }, spine.Elements(Opf + "itemref").Select(i => (string)i.Attribute("idref")));
 
                 Assert.Contains("images/cover.png", TestFiles.ReadText(zip, "OEBPS/cover.html"));
-                using (MemoryStream copy = new MemoryStream())
-                {
-                    zip.GetEntry("OEBPS/images/cover.png").Open().CopyTo(copy);
-                    Assert.Equal(File.ReadAllBytes(cover), copy.ToArray());
-                }
+                Assert.Equal(File.ReadAllBytes(cover), Read(zip, "OEBPS/images/cover.png"));
             }
         }
 
         [Fact]
-        public void EpubVersion2WithoutMetadataUsesDefaultsAndPixelSizes()
+        public void EpubMediaBoxesPointAtCopiedMediaSizedFromTheMovie()
         {
             string source = TestFiles.NewFolder();
             string dest = TestFiles.NewFolder();
-            TestFiles.Write(source + "OEBPS/Flow_0.xhtml", VideoFlow);
-            string movie = TestFiles.Movie(source + "small.mp4", 320, 240);
-            TestFiles.Write(source + "AssetList.xml", AssetList(MediaAsset("video", "box1", movie)));
+            TestFiles.Write(source + "OEBPS/Flow_0.xhtml", MediaFlow);
+            string wide = TestFiles.Movie(source + "wide.mp4", 1096, 600);
+            string narrow = TestFiles.Movie(source + "narrow.mov", 320, 240);
+            string sound = TestFiles.Write(source + "sound.mp3", "not really sound");
+            TestFiles.Write(source + "AssetList.xml", "<AssetList>" + MediaAsset("video", "wide", wide) +
+                MediaAsset("video", "narrow", narrow) + MediaAsset("audio", "sound", sound) + "</AssetList>");
+
+            Assert.Equal(0, Epub(source, dest, "3"));
+
+            using (ZipArchive zip = ZipFile.OpenRead(dest + "book.epub"))
+            {
+                var types = TestFiles.ReadXml(zip, "OEBPS/content.opf").Descendants(Opf + "item")
+                    .ToDictionary(i => (string)i.Attribute("href"), i => (string)i.Attribute("media-type"));
+                XElement[] boxes = TestFiles.ReadXml(zip, "OEBPS/Flow_0.xhtml").Root.Element(Xhtml + "body").Elements().ToArray();
+                string[] sources = boxes.Select(box => (string)box.Attribute("src")).ToArray();
+                Assert.Equal(new[] { "video/mp4", "video/quicktime", "audio/mpeg" }, sources.Select(src => types[src]));
+                Assert.All(sources, src => Assert.StartsWith("images/q", src));
+                Assert.Equal(File.ReadAllBytes(wide), Read(zip, "OEBPS/" + sources[0]));
+                Assert.Equal(new[] { "100%", "37.5%" }, new[] { (string)boxes[0].Attribute("width"), (string)boxes[0].Attribute("height") });
+                Assert.Equal(new[] { "320", "240" }, new[] { (string)boxes[1].Attribute("width"), (string)boxes[1].Attribute("height") });
+                Assert.Null(boxes[2].Attribute("width"));
+            }
+        }
+
+        [Fact]
+        public void EpubVersion2WithoutMetadataUsesDefaults()
+        {
+            string source = TestFiles.NewFolder();
+            string dest = TestFiles.NewFolder();
+            TestFiles.Write(source + "AssetList.xml", "<AssetList/>");
+            TestFiles.Write(source + "OEBPS/Flow_0.xhtml", Flow("One"));
 
             Assert.Equal(0, Epub(source, dest, "2"));
 
@@ -126,34 +143,27 @@ namespace Packager.Tests
                 Assert.Equal("111-1-11-111111-1", (string)identifier);
                 Assert.Equal("ISBN", (string)identifier.Attribute(Opf + "scheme"));
                 Assert.Equal("en", (string)metadata.Element(Dc + "language"));
+                Assert.Equal(3, metadata.Elements(Dc + "subject").Count());
                 Assert.DoesNotContain(metadata.Elements(Opf + "meta"), m => m.Attribute("property") != null);
                 Assert.DoesNotContain(opf.Descendants(), e => e.Attribute("properties") != null || e.Attribute("page-progression-direction") != null);
                 Assert.Equal(new[] { "cover", "Flow_0" }, opf.Element(Opf + "spine").Elements(Opf + "itemref").Select(i => (string)i.Attribute("idref")));
                 Assert.Contains("cover.html", TestFiles.ReadText(zip, "OEBPS/toc.ncx"));
-
-                XElement video = TestFiles.ReadXml(zip, "OEBPS/Flow_0.xhtml").Root.Element(Xhtml + "body").Element(Xhtml + "video");
-                Assert.Equal("320", (string)video.Attribute("width"));
-                Assert.Equal("240", (string)video.Attribute("height"));
-                using (MemoryStream copy = new MemoryStream())
-                {
-                    zip.GetEntry("OEBPS/images/cover.png").Open().CopyTo(copy);
-                    Assert.Equal(File.ReadAllBytes(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Templates/ePub/cover.png")), copy.ToArray());
-                }
+                Assert.Equal(File.ReadAllBytes(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Templates/ePub/cover.png")), Read(zip, "OEBPS/images/cover.png"));
             }
         }
 
         [Fact]
         public void ParserReportsMissingBoxesAndSavesPosters()
         {
-            string flow = TestFiles.Write(TestFiles.NewFolder() + "Flow_0.xhtml", VideoFlow);
+            string flow = TestFiles.Write(TestFiles.NewFolder() + "Flow_0.xhtml", MediaFlow);
             Directory.CreateDirectory(Path.GetDirectoryName(flow) + "/images");
             ePubHTMLParser.HTMLParser html = new ePubHTMLParser.HTMLParser(flow);
-            Assert.Equal(new[] { "box1" }, html.VideoBoxes());
-            Assert.False(html.UpdateSourcePathForBoxIDOfType(@"images\a.mp3", "box1", ePubHTMLParser.eMediaType.kAudio));
-            Assert.True(html.UpdateSourcePathForBoxIDOfType(@"images\a.mp3", "box2", ePubHTMLParser.eMediaType.kAudio));
+            Assert.Equal(new[] { "wide", "narrow" }, html.VideoBoxes());
+            Assert.False(html.UpdateSourcePathForBoxIDOfType(@"images\a.mp3", "wide", ePubHTMLParser.eMediaType.kAudio));
+            Assert.True(html.UpdateSourcePathForBoxIDOfType(@"images\a.mp3", "sound", ePubHTMLParser.eMediaType.kAudio));
             Hashtable attributes = new Hashtable();
             attributes[ePubHTMLParser.ePropertyNames.kElementPoster] = new Bitmap(4, 3);
-            html.UpdateVideoTagAttributesForBoxID(attributes, "box1");
+            html.UpdateVideoTagAttributesForBoxID(attributes, "wide");
             html.Save();
 
             XElement body = XDocument.Load(flow).Root.Element(Xhtml + "body");
