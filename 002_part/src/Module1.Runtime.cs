@@ -4,7 +4,8 @@ internal static partial class Module1
     internal static unsafe std._Fac_node* zd;
 
     // The process exit list, as _initatexit_m sets it up: capacity in entries, then the begin and
-    // end pointers, stored encoded.
+    // end pointers, stored encoded. The lists are typed void**, not delegate*<void>*: Mono aborts
+    // on loading any pointer to a function pointer type.
     internal static uint ze;
 
     internal static unsafe void** zf;
@@ -181,7 +182,6 @@ internal static partial class Module1
             ExitCallback(null);
         }
     }
-
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]

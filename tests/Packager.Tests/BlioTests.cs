@@ -9,8 +9,13 @@ using Xunit;
 
 namespace Packager.Tests
 {
-    public class BlioTests
+    public class BlioTests : IDisposable
     {
+        public void Dispose()
+        {
+            TestFiles.DeleteFolders();
+        }
+
         static readonly XNamespace Types = "http://schemas.openxmlformats.org/package/2006/content-types";
         const string Other = "Documents/1/Other/TORVALIX/";
         const string Enhanced = Other + "EnhancedContent/";

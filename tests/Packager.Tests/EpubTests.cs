@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -11,8 +12,13 @@ using Xunit;
 
 namespace Packager.Tests
 {
-    public class EpubTests
+    public class EpubTests : IDisposable
     {
+        public void Dispose()
+        {
+            TestFiles.DeleteFolders();
+        }
+
         static readonly XNamespace Opf = "http://www.idpf.org/2007/opf";
         static readonly XNamespace Dc = "http://purl.org/dc/elements/1.1/";
         static readonly XNamespace Xhtml = "http://www.w3.org/1999/xhtml";

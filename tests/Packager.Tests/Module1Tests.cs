@@ -6,8 +6,13 @@ using Xunit;
 
 namespace Packager.Tests
 {
-    public unsafe class Module1Tests
+    public unsafe class Module1Tests : IDisposable
     {
+        public void Dispose()
+        {
+            TestFiles.DeleteFolders();
+        }
+
         static readonly List<string> calls = new List<string>();
 
         static void First() { calls.Add("first"); }

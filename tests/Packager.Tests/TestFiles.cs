@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -16,12 +17,23 @@ namespace Packager.Tests
     /// <summary>Makes the input files the tests feed the packager.</summary>
     static class TestFiles
     {
+        static readonly List<string> folders = new List<string>();
+
         /// <summary>A new empty folder, with its path ending in a separator.</summary>
         public static string NewFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "packager-" + Guid.NewGuid().ToString("N")) + "/";
             Directory.CreateDirectory(folder);
+            folders.Add(folder);
             return folder;
+        }
+
+        /// <summary>Removes the folders made so far.</summary>
+        public static void DeleteFolders()
+        {
+            foreach (string folder in folders)
+                Directory.Delete(folder, true);
+            folders.Clear();
         }
 
         public static string Write(string path, string text)
