@@ -44,7 +44,8 @@ namespace ePubHTMLParser
             this.path = path;
             document.PreserveWhitespace = true;
             XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Parse, XmlResolver = null };
-            using (XmlReader reader = XmlReader.Create(path, settings))
+            using (Stream stream = File.OpenRead(path))
+            using (XmlReader reader = XmlReader.Create(stream, settings))
             {
                 document.Load(reader);
             }

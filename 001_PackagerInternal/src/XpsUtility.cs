@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -29,7 +30,8 @@ namespace PackagerInternal
             // Without a readable table every registered extension gets application/octet-stream.
             try
             {
-                using (TextReader reader = new StreamReader(AssetList.appDir + "MediaTypes.xml"))
+                string appDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                using (TextReader reader = new StreamReader(Path.Combine(appDir, "MediaTypes.xml")))
                 {
                     foreach (Media media in ((MediaTypes)new XmlSerializer(typeof(MediaTypes)).Deserialize(reader)).Items)
                         mediaTypes[media.Suffix] = media.Type;
