@@ -5,7 +5,9 @@ using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 namespace ePubHTMLParser
@@ -32,7 +34,8 @@ namespace ePubHTMLParser
     /// <summary>
     /// Reads a flow (an XHTML file) and rewrites its media boxes: the video and audio elements,
     /// known by their id, which is the box ID of an asset. Save writes the flow back. No DTD is
-    /// fetched.
+    /// fetched: HTML's named entities, which flows use with or without a DOCTYPE, are read as the
+    /// characters they stand for.
     /// </summary>
     public class HTMLParser
     {
@@ -44,8 +47,12 @@ namespace ePubHTMLParser
             this.path = path;
             document.PreserveWhitespace = true;
             XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Parse, XmlResolver = null };
-            using (Stream stream = File.OpenRead(path))
-            using (XmlReader reader = XmlReader.Create(stream, settings))
+            string text = Regex.Replace(File.ReadAllText(path), "&[A-Za-z][A-Za-z0-9]*;", entity =>
+            {
+                string character = WebUtility.HtmlDecode(entity.Value);
+                return character == entity.Value ? entity.Value : "&#" + char.ConvertToUtf32(character, 0) + ";";
+            });
+            using (XmlReader reader = XmlReader.Create(new StringReader(text), settings))
             {
                 document.Load(reader);
             }

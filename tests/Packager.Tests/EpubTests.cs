@@ -25,7 +25,7 @@ namespace Packager.Tests
 
         const string MediaFlow = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
             "<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.1//EN\" \"http://www.w3.org/TR/xhtml11/DTD/xhtml11.dtd\">\n" +
-            "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>One</title></head><body>" +
+            "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>One&nbsp;&copy;</title></head><body>" +
             "<video id=\"wide\"></video><video id=\"narrow\"></video><audio id=\"sound\"></audio></body></html>";
 
         static string Flow(string title)
@@ -119,7 +119,10 @@ namespace Packager.Tests
             {
                 var types = TestFiles.ReadXml(zip, "OEBPS/content.opf").Descendants(Opf + "item")
                     .ToDictionary(i => (string)i.Attribute("href"), i => (string)i.Attribute("media-type"));
-                XElement[] boxes = TestFiles.ReadXml(zip, "OEBPS/Flow_0.xhtml").Root.Element(Xhtml + "body").Elements().ToArray();
+                XElement flow = TestFiles.ReadXml(zip, "OEBPS/Flow_0.xhtml").Root;
+                // HTML's named entities become the characters they stand for.
+                Assert.Equal("One\u00a0\u00a9", flow.Element(Xhtml + "head").Value);
+                XElement[] boxes = flow.Element(Xhtml + "body").Elements().ToArray();
                 string[] sources = boxes.Select(box => (string)box.Attribute("src")).ToArray();
                 Assert.Equal(new[] { "video/mp4", "video/quicktime", "audio/mpeg" }, sources.Select(src => types[src]));
                 Assert.All(sources, src => Assert.StartsWith("images/q", src));
