@@ -33,6 +33,24 @@ internal static partial class Module1
     internal static __enative_startup_state __native_startup_state;
 
     /// <summary>
+    /// The module's start, which a mixed-mode module's loader runs before any of its code.
+    /// </summary>
+    [System.Security.SecurityCriticalAttribute]
+    static unsafe Module1()
+    {
+        System.IntPtr handle;
+        b.LanguageSupport* p = ConstructLanguageSupport((b.LanguageSupport*)&handle);
+        try
+        {
+            InitializeLanguageSupport(p);
+        }
+        finally
+        {
+            DestroyLanguageSupport(p);
+        }
+    }
+
+    /// <summary>
     /// The lock object behind LockHandle, or null when no lock has been stored.
     /// </summary>
     internal static object ave()

@@ -131,15 +131,12 @@ namespace Packager.Tests
         [Fact]
         public void LockAndExitLists()
         {
-            Assert.False(Module1.TryEnterLock());
-            Module1.AddLockReference();
+            // Start-up made the lock, and each exit list holds a reference to it.
             Assert.True(Module1.TryEnterLock());
             Assert.True(Module1.TryExitLock());
-            Module1.ReleaseLockReference();
-            Assert.False(Module1.TryExitLock());
+            int references = Module1.LockRefCount;
 
             calls.Clear();
-            Module1._initatexit_app_domain();
             Assert.Equal(-1, Module1._atexit_m_appdomain(null));
             Assert.Equal(0, Module1._atexit_m_appdomain(&First));
             for (int i = 0; i < 38; i++)
@@ -152,61 +149,47 @@ namespace Packager.Tests
             Assert.Equal("last", calls[0]);
             Assert.Equal("middle", calls[38]);
             Assert.Equal("first", calls[39]);
-            // The list gave back its lock reference, so nothing more can be registered.
+            // The list gave back its lock reference; the process list keeps the lock.
+            Assert.Equal(0u, Module1.__exit_list_size_app_domain);
+            Assert.Equal(references - 1, Module1.LockRefCount);
+            Assert.True(Module1.IsLockCreated());
+            // The list is set up again, as start-up left it, for the module's unload.
+            Module1._initatexit_app_domain();
+        }
+
+        [Fact]
+        public void StartedModuleUnloadsOnceAndFailsToLoadInsideTheLoader()
+        {
+            // The first call into the module started it.
+            Assert.Equal(1, Module1.yp);
+            Assert.Equal(1, Module1.DomainInitialized);
+            Assert.True(Module1.ym && Module1.yo && Module1.yx);
+
+            calls.Clear();
+            Assert.Equal(0, Module1._atexit_m_appdomain(&First));
+            fixed (uint* size = &Module1.ze)
+            fixed (void*** end = &Module1.zg)
+            fixed (void*** begin = &Module1.zf)
+            {
+                Assert.Equal(0, Module1._atexit_helper(&Last, size, end, begin));
+            }
+            Module1.OnDomainUnload(null, EventArgs.Empty);
+            Module1.OnDomainUnload(null, EventArgs.Empty);
+
+            Assert.Equal(new[] { "first", "last" }, calls);
+            Assert.Equal(0, Module1.yp);
+            Assert.False(Module1.ym || Module1.yo || Module1.yx);
+            // Both lists gave back their lock references, so nothing more can be registered.
             Assert.False(Module1.IsLockCreated());
             Assert.Equal(-1, Module1._atexit_m_appdomain(&First));
-        }
 
-        [Fact]
-        public void StartUpRunsTheStagesAndUnloadRunsTheExitListsOnce()
-        {
-            calls.Clear();
             IntPtr handle;
-            b.LanguageSupport* support = (b.LanguageSupport*)&handle;
-            Module1.ConstructLanguageSupport(support);
-            try
-            {
-                Module1.InitializeLanguageSupport(support);
-                Assert.Equal(1, Module1.DomainInitialized);
-                Assert.Equal(1, Module1.yp);
-                Assert.Equal("The C++ module failed to load during registration for the unload events.\n", Module1.GetHandleTarget((ib*)support));
-                Assert.Equal(0, Module1._atexit_m_appdomain(&First));
-                fixed (uint* size = &Module1.ze)
-                fixed (void*** end = &Module1.zg)
-                fixed (void*** begin = &Module1.zf)
-                {
-                    Assert.Equal(0, Module1._atexit_helper(&Last, size, end, begin));
-                }
-
-                Module1.OnDomainUnload(null, EventArgs.Empty);
-                Module1.OnDomainUnload(null, EventArgs.Empty);
-
-                Assert.Equal(new[] { "first", "last" }, calls);
-                Assert.Equal(0, Module1.yp);
-                Assert.False(Module1.ym || Module1.yo || Module1.yx);
-            }
-            finally
-            {
-                Module1.DestroyLanguageSupport(support);
-                Module1.ResetDomainInitialized();
-                Module1.ResetUnloadStarted();
-            }
-        }
-
-        [Fact]
-        public void StartUpInsideTheLoaderFailsWithTheStageItReached()
-        {
-            IntPtr handle;
-            b.LanguageSupport* support = (b.LanguageSupport*)&handle;
-            Module1.ConstructLanguageSupport(support);
+            b.LanguageSupport* support = Module1.ConstructLanguageSupport((b.LanguageSupport*)&handle);
+            Module1.ResetUnloadStarted();
             Module1.__native_dllmain_reason = 1u;
             try
             {
-                Module1.InitializeLanguageSupport(support);
-                Assert.True(false, "start-up went on inside process attach");
-            }
-            catch (b.ModuleLoadException failure)
-            {
+                b.ModuleLoadException failure = Assert.Throws<b.ModuleLoadException>(() => Module1.InitializeLanguageSupport(support));
                 Assert.Equal("The C++ module failed to load during native initialization.\n", failure.Message);
                 Assert.IsType<InvalidOperationException>(failure.InnerException);
                 Assert.Equal(0, Module1.yp);
@@ -215,7 +198,11 @@ namespace Packager.Tests
             {
                 Module1.__native_dllmain_reason = uint.MaxValue;
                 Module1.DestroyLanguageSupport(support);
+                // The module's start loads it again, as a new domain would.
+                typeof(Module1).TypeInitializer.Invoke(null, null);
             }
+            Assert.Equal(1, Module1.yp);
+            Assert.True(Module1.IsLockCreated());
         }
     }
 }
