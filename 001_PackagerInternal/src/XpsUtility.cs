@@ -12,8 +12,8 @@ namespace PackagerInternal
 {
     /// <summary>
     /// Adds parts to an existing XPS package, a zip whose [Content_Types].xml names the content
-    /// type of each part. Every call opens the package and closes it again, so the package is
-    /// complete on disk after each one.
+    /// type of each part. Every call opens the package, which must exist, and closes it again, so
+    /// the package is complete on disk after each one.
     /// </summary>
     class XpsUtility
     {
@@ -50,7 +50,7 @@ namespace PackagerInternal
         public void AddFile(string sourceFile, string partPath, string overrideXml)
         {
             string name = partPath.Replace('\\', '/');
-            using (ZipArchive package = ZipFile.Open(xpsFile, ZipArchiveMode.Update))
+            using (ZipArchive package = new ZipArchive(File.Open(xpsFile, FileMode.Open), ZipArchiveMode.Update))
             {
                 ZipArchiveEntry old = package.Entries.FirstOrDefault(e => string.Equals(e.FullName, name, StringComparison.OrdinalIgnoreCase));
                 if (old != null)
@@ -74,7 +74,7 @@ namespace PackagerInternal
             if (!registered.Add(extension))
                 return;
             string type = (string)mediaTypes["." + extension] ?? "application/octet-stream";
-            using (ZipArchive package = ZipFile.Open(xpsFile, ZipArchiveMode.Update))
+            using (ZipArchive package = new ZipArchive(File.Open(xpsFile, FileMode.Open), ZipArchiveMode.Update))
             {
                 AddContentType(package, "Default", "Extension", extension, type);
             }
