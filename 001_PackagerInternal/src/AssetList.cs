@@ -175,7 +175,7 @@ namespace PackagerInternal
 
                                 MapVideoToBlio(asset, "VideoAssets/" + videoFileOnly + "/" + tempVideoName, videoImagePath);
                                 foundVideo = true;
-                            } catch (Exception) { }
+                            } catch (Exception e) { Console.Error.WriteLine(e.Message); }
                             break;
 
                         /************************* 

@@ -117,7 +117,7 @@ namespace PackagerInternal
             {
                 // Passing false leaves the byte-order mark out of the encoding.
                 UTF8Encoding ue = new UTF8Encoding(false);
-                TextReader reader = new StreamReader(filename, ue);
+                using TextReader reader = new StreamReader(filename, ue);
 
                 assetlist = (AssetList)ser.Deserialize(reader);
                 reader.Close();
@@ -162,7 +162,7 @@ namespace PackagerInternal
                 {
                     UTF8Encoding ue = new UTF8Encoding(false);
                     XmlSerializer ser = new XmlSerializer(typeof(MediaTypes));
-                    TextReader reader = new StreamReader(appDir + @"MediaTypes.xml", ue);
+                    using TextReader reader = new StreamReader(appDir + @"MediaTypes.xml", ue);
 
                     mediatypes = (MediaTypes)ser.Deserialize(reader);
                     reader.Close();
@@ -349,16 +349,15 @@ namespace PackagerInternal
                     XmlSerializer ser = new XmlSerializer(typeof(MetaDataReader));
                     // If Metadata.xml is missing or does not parse, an empty MetaDataReader is
                     // used, so every dc element falls back to its default value.
-                    TextReader reader = new StreamReader(sourceDir + @"OEBPS\Metadata.xml");
+                    using TextReader reader = new StreamReader(sourceDir + @"OEBPS\Metadata.xml");
                     bookmetaData = (MetaDataReader)ser.Deserialize(reader);
                     reader.Close();
 
                     //Updating PageProgressionDirection
-                    if(bookmetaData != null)
+                    if(bookmetaData != null && bookmetaData.StoryDirection != null)
                     {
-                        // Only HORIZONTAL gives ltr. Any other story direction gives rtl. A null
-                        // StoryDirection throws here and lands in the catch, which also throws
-                        // away the rest of the metadata that was read.
+                        // Only HORIZONTAL gives ltr. Any other story direction gives rtl. Without
+                        // a StoryDirection the direction stays ltr and the rest is kept.
                         PageProgressionDirection = (bookmetaData.StoryDirection.Type == "HORIZONTAL" ? "ltr" : "rtl");
                     }
 
@@ -881,6 +880,9 @@ namespace PackagerInternal
                     // As well as update our model.
                     if (changedSomething == true)
                     {
+                        // The table keeps the rewritten paths, so the next copied file of this
+                        // box starts from them and not from the source paths.
+                        s.CopyTo((string[])copyPaths[relevantBox]);
                         for (int i = 0; i < copy.Count; ++i)
                         {
                             Asset a = (Asset)copy[i];
@@ -948,7 +950,7 @@ namespace PackagerInternal
                             videoPath.Append(paths[0]);
                             try
                             {
-                                eBookPackageHelper.Video newMovieFromData = new eBookPackageHelper.Video();
+                                using eBookPackageHelper.Video newMovieFromData = new eBookPackageHelper.Video();
                                 newMovieFromData.SetMovieFromFileURL(videoPath.ToString());
 
                                 float movHeightFlt = newMovieFromData.MovieHeight;
@@ -983,9 +985,9 @@ namespace PackagerInternal
                                 {
                                     updatedAttributesForTag.Add((Object)ePubHTMLParser.ePropertyNames.kElementPoster, (Object)videoPoster);
                                 }
-                                // The movie is released before the next box is handled. An
-                                // exception skips this step, but the source attribute below is
-                                // still set.
+                                // The movie is released before the next box is handled. When
+                                // an exception skips this step, leaving the try releases it, and
+                                // the source attribute below is still set.
                                 newMovieFromData.DisconnectMovie();
                                 newMovieFromData.Dispose();
                             }

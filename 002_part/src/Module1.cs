@@ -3108,11 +3108,9 @@ internal static partial class Module1
                         }
                         catch (System.OutOfMemoryException)
                         {
-                            // Fallback when the large growth fails: ask for just 8 more bytes than
-                            // the current capacity. The matching capacity increment below is 4
-                            // entries, which is 16 bytes, so the counted capacity goes beyond the
-                            // bytes allocated here.
-                            System.IntPtr block = System.Runtime.InteropServices.Marshal.ReAllocHGlobal(new System.IntPtr((void*)begin), new System.IntPtr((int)(*__pexit_list_size * 4u + 8u)));
+                            // Fallback when the large growth fails: ask for just 16 more bytes than
+                            // the current capacity, the 4 entries that the capacity grows by below.
+                            System.IntPtr block = System.Runtime.InteropServices.Marshal.ReAllocHGlobal(new System.IntPtr((void*)begin), new System.IntPtr((int)(*__pexit_list_size * 4u + 16u)));
                             // end keeps its offset from begin after the block moves: new base
                             // minus old base, plus old end.
                             end = (void**)((nint)block.ToPointer() - (nint)begin + (nint)end);

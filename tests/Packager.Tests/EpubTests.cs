@@ -33,9 +33,9 @@ namespace Packager.Tests
             return "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>" + title + "</title></head><body><p>" + title + "</p></body></html>";
         }
 
-        static string MediaAsset(string type, string boxID, string path)
+        static string MediaAsset(string type, string boxID, params string[] paths)
         {
-            return "<Asset><type>" + type + "</type><boxID>" + boxID + "</boxID><path>" + path + "</path></Asset>";
+            return "<Asset><type>" + type + "</type><boxID>" + boxID + "</boxID>" + string.Concat(paths.Select(p => "<path>" + p + "</path>")) + "</Asset>";
         }
 
         static int Epub(string source, string dest, string version)
@@ -110,8 +110,10 @@ namespace Packager.Tests
             string wide = TestFiles.Movie(source + "wide.mp4", 1096, 600);
             string narrow = TestFiles.Movie(source + "narrow.mov", 320, 240);
             string sound = TestFiles.Write(source + "sound.mp3", "not really sound");
+            string other = TestFiles.Write(source + "other.mp3", "another sound");
+            // A box with two files keeps its first one in the flow.
             TestFiles.Write(source + "AssetList.xml", "<AssetList>" + MediaAsset("video", "wide", wide) +
-                MediaAsset("video", "narrow", narrow) + MediaAsset("audio", "sound", sound) + "</AssetList>");
+                MediaAsset("video", "narrow", narrow) + MediaAsset("audio", "sound", sound, other) + "</AssetList>");
 
             Assert.Equal(0, Epub(source, dest, "3"));
 
@@ -127,6 +129,7 @@ namespace Packager.Tests
                 Assert.Equal(new[] { "video/mp4", "video/quicktime", "audio/mpeg" }, sources.Select(src => types[src]));
                 Assert.All(sources, src => Assert.StartsWith("images/q", src));
                 Assert.Equal(File.ReadAllBytes(wide), Read(zip, "OEBPS/" + sources[0]));
+                Assert.Equal(File.ReadAllBytes(sound), Read(zip, "OEBPS/" + sources[2]));
                 Assert.Equal(new[] { "100%", "37.5%" }, new[] { (string)boxes[0].Attribute("width"), (string)boxes[0].Attribute("height") });
                 Assert.Equal(new[] { "320", "240" }, new[] { (string)boxes[1].Attribute("width"), (string)boxes[1].Attribute("height") });
                 Assert.Null(boxes[2].Attribute("width"));
@@ -134,12 +137,14 @@ namespace Packager.Tests
         }
 
         [Fact]
-        public void EpubVersion2WithoutMetadataUsesDefaults()
+        public void EpubVersion2FillsMissingMetadataWithDefaults()
         {
             string source = TestFiles.NewFolder();
             string dest = TestFiles.NewFolder();
             TestFiles.Write(source + "AssetList.xml", "<AssetList/>");
             TestFiles.Write(source + "OEBPS/Flow_0.xhtml", Flow("One"));
+            // No StoryDirection: the title is kept all the same.
+            TestFiles.Write(source + "OEBPS/Metadata.xml", "<Metadata><BookTitle Name=\"A Title\"/></Metadata>");
 
             Assert.Equal(0, Epub(source, dest, "2"));
 
@@ -148,6 +153,7 @@ namespace Packager.Tests
                 XElement opf = TestFiles.ReadXml(zip, "OEBPS/content.opf").Root;
                 Assert.Equal("2.0", (string)opf.Attribute("version"));
                 XElement metadata = opf.Element(Opf + "metadata");
+                Assert.Equal("A Title", (string)metadata.Element(Dc + "title"));
                 XElement identifier = metadata.Element(Dc + "identifier");
                 Assert.Equal("111-1-11-111111-1", (string)identifier);
                 Assert.Equal("ISBN", (string)identifier.Attribute(Opf + "scheme"));
