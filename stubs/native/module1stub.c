@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Windows, C runtime and native-half functions that Module1's jobs pass through
+ * Stand-in for the Windows, C runtime and native-half functions that Module1's calls reach
  * (Windows and the module's native half cannot be had here). Module1.dll.config maps
  * KERNEL32.dll, MSVCR100.dll and Module1Native.dll to this library under Mono.
  */
