@@ -39,7 +39,7 @@ internal static partial class Module1
     static unsafe Module1()
     {
         System.IntPtr handle;
-        b.LanguageSupport* p = ConstructLanguageSupport((b.LanguageSupport*)&handle);
+        CrtImplementationDetails.LanguageSupport* p = ConstructLanguageSupport((CrtImplementationDetails.LanguageSupport*)&handle);
         try
         {
             InitializeLanguageSupport(p);
@@ -163,7 +163,7 @@ internal static partial class Module1
     /// failure reports the stage it happened in.
     /// </summary>
     [System.Security.SecurityCriticalAttribute]
-    internal static unsafe void ati(b.LanguageSupport* p)
+    internal static unsafe void ati(CrtImplementationDetails.LanguageSupport* p)
     {
         InitializeDefaultDomain(p);
         if (ShouldInitialize())

@@ -4,22 +4,22 @@ internal static partial class Module1
     internal static int UnloadStarted;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress.State VtableInitState;
+    internal static CrtImplementationDetails.Progress.State VtableInitState;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static bool ManagedInitDone;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress.State NativeInitState;
+    internal static CrtImplementationDetails.Progress.State NativeInitState;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static int DomainInitialized;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress.State ProcessInitState;
+    internal static CrtImplementationDetails.Progress.State ProcessInitState;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress.State AppDomainInitState;
+    internal static CrtImplementationDetails.Progress.State AppDomainInitState;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static std._Fac_tidy_reg_t FacetTidyRegistration;
@@ -2458,22 +2458,22 @@ internal static partial class Module1
 
     internal static void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException)
     {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage)
     {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage, System.Exception innerException)
     {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
 
     internal static void RegisterModuleUninitializer(System.EventHandler handler)
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     [System.Security.SecuritySafeCriticalAttribute]
@@ -2525,26 +2525,26 @@ internal static partial class Module1
 
     internal static void ResetProcessInitState()
     {
-        ProcessInitState = b.Progress.State.NotStarted;
+        ProcessInitState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void ResetNativeInitState()
     {
-        NativeInitState = b.Progress.State.NotStarted;
+        NativeInitState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void ResetAppDomainInitState()
     {
-        AppDomainInitState = b.Progress.State.NotStarted;
+        AppDomainInitState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void ResetVtableInitState()
     {
-        VtableInitState = b.Progress.State.NotStarted;
+        VtableInitState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     [System.Security.SecurityCriticalAttribute]
-    internal static unsafe void InitializeDefaultDomain(b.LanguageSupport* p)
+    internal static unsafe void InitializeDefaultDomain(CrtImplementationDetails.LanguageSupport* p)
     {
         SetHandleTarget((ib*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         asu();
@@ -2552,11 +2552,11 @@ internal static partial class Module1
 
     [System.Diagnostics.DebuggerStepThroughAttribute]
     [System.Security.SecurityCriticalAttribute]
-    internal static unsafe void RegisterUnloadHandler(b.LanguageSupport* p)
+    internal static unsafe void RegisterUnloadHandler(CrtImplementationDetails.LanguageSupport* p)
     {
         SetHandleTarget((ib*)p, "The C++ module failed to load during registration for the unload events.\n");
         System.EventHandler handler = new System.EventHandler(OnDomainUnload);
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     [System.Security.SecurityCriticalAttribute]
@@ -2610,7 +2610,7 @@ internal static partial class Module1
     [System.Security.SecurityCriticalAttribute]
     [System.Diagnostics.DebuggerStepThroughAttribute]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static unsafe void CleanupAfterFailure(b.LanguageSupport* p, System.Exception innerException)
+    internal static unsafe void CleanupAfterFailure(CrtImplementationDetails.LanguageSupport* p, System.Exception innerException)
     {
         try
         {
@@ -2635,14 +2635,14 @@ internal static partial class Module1
     }
 
     [System.Security.SecurityCriticalAttribute]
-    internal static unsafe b.LanguageSupport* ConstructLanguageSupport(b.LanguageSupport* p)
+    internal static unsafe CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
     {
         AllocHandle((ib*)p);
-        return (b.LanguageSupport*)p;
+        return (CrtImplementationDetails.LanguageSupport*)p;
     }
 
     [System.Security.SecurityCriticalAttribute]
-    internal static unsafe void DestroyLanguageSupport(b.LanguageSupport* p)
+    internal static unsafe void DestroyLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
     {
         FreeHandle((ib*)p);
     }
@@ -2650,7 +2650,7 @@ internal static partial class Module1
     [System.Security.SecurityCriticalAttribute]
     [System.Diagnostics.DebuggerStepThroughAttribute]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static unsafe void InitializeLanguageSupport(b.LanguageSupport* p)
+    internal static unsafe void InitializeLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
     {
         bool counted = false;
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
@@ -2680,7 +2680,7 @@ internal static partial class Module1
             }
             // The message thrown is the one most recently set on the handle, so it names the last
             // stage that was started.
-            throw new b.ModuleLoadException(GetHandleTarget((ib*)p), ex);
+            throw new CrtImplementationDetails.ModuleLoadException(GetHandleTarget((ib*)p), ex);
         }
         catch
         {
@@ -2688,7 +2688,7 @@ internal static partial class Module1
             {
                 CleanupAfterFailure(p, null);
             }
-            throw new b.ModuleLoadException(GetHandleTarget((ib*)p), (System.Exception)null);
+            throw new CrtImplementationDetails.ModuleLoadException(GetHandleTarget((ib*)p), (System.Exception)null);
         }
     }
 
@@ -3186,7 +3186,7 @@ internal static partial class Module1
     [System.Diagnostics.DebuggerStepThroughAttribute]
     internal static System.ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [System.Security.SecurityCriticalAttribute]

@@ -1,5 +1,5 @@
 // The C++/CLI support types that the module's start-up and unload code uses.
-namespace b
+namespace CrtImplementationDetails
 {
     internal static class Progress
     {

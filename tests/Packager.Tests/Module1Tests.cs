@@ -184,12 +184,12 @@ namespace Packager.Tests
             Assert.Equal(-1, Module1._atexit_m_appdomain(&First));
 
             IntPtr handle;
-            b.LanguageSupport* support = Module1.ConstructLanguageSupport((b.LanguageSupport*)&handle);
+            CrtImplementationDetails.LanguageSupport* support = Module1.ConstructLanguageSupport((CrtImplementationDetails.LanguageSupport*)&handle);
             Module1.ResetUnloadStarted();
             Module1.__native_dllmain_reason = 1u;
             try
             {
-                b.ModuleLoadException failure = Assert.Throws<b.ModuleLoadException>(() => Module1.InitializeLanguageSupport(support));
+                CrtImplementationDetails.ModuleLoadException failure = Assert.Throws<CrtImplementationDetails.ModuleLoadException>(() => Module1.InitializeLanguageSupport(support));
                 Assert.Equal("The C++ module failed to load during native initialization.\n", failure.Message);
                 Assert.IsType<InvalidOperationException>(failure.InnerException);
                 Assert.Equal(0, Module1.yp);
