@@ -1,29 +1,29 @@
 internal static partial class Module1
 {
     // Head of the facet list that AddFacet pushes onto and TidyFacets frees.
-    internal static unsafe std._Fac_node* zd;
+    internal static unsafe std._Fac_node* FacetListHead;
 
     // The process exit list, as _initatexit_m sets it up: capacity in entries, then the begin and
     // end pointers, stored encoded. The lists are typed void**, not delegate*<void>*: Mono aborts
     // on loading any pointer to a function pointer type.
-    internal static uint ze;
+    internal static uint __exit_list_size;
 
-    internal static unsafe void** zf;
+    internal static unsafe void** __onexitbegin_m;
 
-    internal static unsafe void** zg;
+    internal static unsafe void** __onexitend_m;
 
-    // Start-up flags: process start-up done (ym), the flag GetInitFlag reports (yn), native
-    // start-up done (yo) and the C runtime started by this module (yx).
-    internal static bool ym;
+    // Start-up flags: process start-up done, the flag GetInitFlag reports, native start-up done
+    // and the C runtime started by this module.
+    internal static bool ProcessInitialized;
 
-    internal static bool yn;
+    internal static bool InitFlag;
 
-    internal static bool yo;
+    internal static bool NativeInitialized;
 
-    internal static bool yx;
+    internal static bool NativeStartedHere;
 
     // The number of domains that have loaded the module.
-    internal static int yp;
+    internal static int DomainCount;
 
     // uint.MaxValue: no reason recorded.
     internal static uint __native_dllmain_reason = uint.MaxValue;
@@ -53,18 +53,18 @@ internal static partial class Module1
     /// <summary>
     /// The lock object behind LockHandle, or null when no lock has been stored.
     /// </summary>
-    internal static object ave()
+    internal static object GetLockObject()
     {
         System.ValueType handle = GetLockHandle();
         return handle == null ? null : ((System.Runtime.InteropServices.GCHandle)handle).Target;
     }
 
-    internal static unsafe void avd(object value)
+    internal static unsafe void StoreLockObject(object value)
     {
         LockHandle = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(value)).ToPointer();
     }
 
-    internal static unsafe void avf()
+    internal static unsafe void FreeLockHandle()
     {
         System.ValueType handle = GetLockHandle();
         if (handle != null)
@@ -99,9 +99,9 @@ internal static partial class Module1
     [System.Security.SecurityCriticalAttribute]
     internal static unsafe void _exit_callback()
     {
-        fixed (uint* size = &ze)
-        fixed (void*** end = &zg)
-        fixed (void*** begin = &zf)
+        fixed (uint* size = &__exit_list_size)
+        fixed (void*** end = &__onexitend_m)
+        fixed (void*** begin = &__onexitbegin_m)
         {
             RunExitList(size, end, begin);
         }
@@ -140,20 +140,20 @@ internal static partial class Module1
     }
 
     // The module has process-wide start-up work: its process exit list.
-    internal static bool asq()
+    internal static bool HasProcessStartup()
     {
         return true;
     }
 
     // The module has native start-up work: the C runtime of its native half.
-    internal static bool asr()
+    internal static bool HasNativeStartup()
     {
         return true;
     }
 
     // Runs KeepAliveCallback in the default domain, the only one in this process.
     [System.Security.SecurityCriticalAttribute]
-    internal static unsafe void asu()
+    internal static unsafe void CallInDefaultDomain()
     {
         KeepAliveCallback(null);
     }
@@ -163,7 +163,7 @@ internal static partial class Module1
     /// failure reports the stage it happened in.
     /// </summary>
     [System.Security.SecurityCriticalAttribute]
-    internal static unsafe void ati(CrtImplementationDetails.LanguageSupport* p)
+    internal static unsafe void RunStartupStages(CrtImplementationDetails.LanguageSupport* p)
     {
         InitializeDefaultDomain(p);
         if (ShouldInitialize())
@@ -173,16 +173,16 @@ internal static partial class Module1
             {
                 throw new System.InvalidOperationException("Managed start-up cannot run inside the loader's process attach or detach.");
             }
-            if (asr() && !yo && (int)__native_startup_state == 0)
+            if (HasNativeStartup() && !NativeInitialized && (int)__native_startup_state == 0)
             {
-                yo = true;
-                yx = true;
+                NativeInitialized = true;
+                NativeStartedHere = true;
             }
             SetHandleTarget((ib*)p, "The C++ module failed to load during process initialization.\n");
-            if (asq() && !ym)
+            if (HasProcessStartup() && !ProcessInitialized)
             {
                 _initatexit_m();
-                ym = true;
+                ProcessInitialized = true;
             }
         }
         SetHandleTarget((ib*)p, "The C++ module failed to load during appdomain initialization.\n");
@@ -193,9 +193,9 @@ internal static partial class Module1
 
     // The last domain's unload: the process exit callback, when process or native start-up ran.
     [System.Security.SecurityCriticalAttribute]
-    internal static unsafe void atl()
+    internal static unsafe void RunProcessExit()
     {
-        if (ym || yo)
+        if (ProcessInitialized || NativeInitialized)
         {
             ExitCallback(null);
         }

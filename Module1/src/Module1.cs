@@ -2497,15 +2497,15 @@ internal static partial class Module1
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool ShouldInitialize()
     {
-        // Initialization is needed when the first check (asq) passes and ym is not set, or when
-        // the second check (asr) passes, yo is not set and native startup has not begun (state 0).
-        return asq() && !ym || asr() && !yo && (int)__native_startup_state == 0;
+        // Initialization is needed when the module has process start-up work not yet done, or
+        // native start-up work not yet done while native startup has not begun (state 0).
+        return HasProcessStartup() && !ProcessInitialized || HasNativeStartup() && !NativeInitialized && (int)__native_startup_state == 0;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool GetInitFlag()
     {
-        return yn;
+        return InitFlag;
     }
 
     internal static void ResetDomainInitialized()
@@ -2547,7 +2547,7 @@ internal static partial class Module1
     internal static unsafe void InitializeDefaultDomain(CrtImplementationDetails.LanguageSupport* p)
     {
         SetHandleTarget((ib*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        asu();
+        CallInDefaultDomain();
     }
 
     [System.Diagnostics.DebuggerStepThroughAttribute]
@@ -2567,20 +2567,21 @@ internal static partial class Module1
 
     /// <summary>
     /// The order matters: the callbacks run first, then the C runtime is shut down only if it was
-    /// started here (yx), and then the startup state is reset so a later load can start it again.
+    /// started here (NativeStartedHere), and then the startup state is reset so a later load can
+    /// start it again.
     /// </summary>
     [System.Security.SecurityCriticalAttribute]
     internal static unsafe int ExitCallback(void* cookie)
     {
         _exit_callback();
-        ym = false;
-        if (yx)
+        ProcessInitialized = false;
+        if (NativeStartedHere)
         {
             _cexit();
             __native_startup_state = __enative_startup_state.__uninitialized;
-            yx = false;
+            NativeStartedHere = false;
         }
-        yo = false;
+        NativeInitialized = false;
         return 0;
     }
 
@@ -2595,14 +2596,14 @@ internal static partial class Module1
         if (DomainInitialized != 0 && System.Threading.Interlocked.Exchange(ref UnloadStarted, 1) == 0)
         {
             // The decrement and the zero test are one atomic step, so only one domain sees itself
-            // as the last and runs atl.
-            bool lastDomain = System.Threading.Interlocked.Decrement(ref yp) == 0;
+            // as the last and runs RunProcessExit.
+            bool lastDomain = System.Threading.Interlocked.Decrement(ref DomainCount) == 0;
             // Per-domain exit callbacks run in every unloading domain. The process-level step runs
             // only for the last one.
             _app_exit_callback();
             if (lastDomain)
             {
-                atl();
+                RunProcessExit();
             }
         }
     }
@@ -2617,11 +2618,11 @@ internal static partial class Module1
             // Repeats the unload bookkeeping for a failed load: give back this domain's count and
             // run the exit callbacks. An exception here is wrapped together with the original one
             // rather than hiding it.
-            bool lastDomain = System.Threading.Interlocked.Decrement(ref yp) == 0;
+            bool lastDomain = System.Threading.Interlocked.Decrement(ref DomainCount) == 0;
             RunAppDomainExitCallbacks();
             if (lastDomain)
             {
-                atl();
+                RunProcessExit();
             }
         }
         catch (System.Exception nestedException)
@@ -2665,10 +2666,10 @@ internal static partial class Module1
             {
                 // The count is raised inside an empty try's finally, within a constrained region,
                 // so a thread abort cannot fall between the increment and counted = true.
-                System.Threading.Interlocked.Increment(ref yp);
+                System.Threading.Interlocked.Increment(ref DomainCount);
                 counted = true;
             }
-            ati(p);
+            RunStartupStages(p);
         }
         catch (System.Exception ex)
         {
@@ -2782,10 +2783,10 @@ internal static partial class Module1
             }
             // Unlinks each node before deleting it, so the list head never points at freed memory.
             // The whole walk runs under the lock.
-            while (zd != null)
+            while (FacetListHead != null)
             {
-                std._Fac_node* node = zd;
-                zd = (std._Fac_node*)*(int*)zd;
+                std._Fac_node* node = FacetListHead;
+                FacetListHead = (std._Fac_node*)*(int*)FacetListHead;
                 DeleteFacetNode(node, 1u);
             }
         }
@@ -2829,17 +2830,17 @@ internal static partial class Module1
 
     internal static unsafe void AddFacet(std.locale.facet* p)
     {
-        // If allocation returns null, zd becomes null and the earlier list is no longer reachable
-        // from zd.
+        // If allocation returns null, FacetListHead becomes null and the earlier list is no longer
+        // reachable from it.
         std._Fac_node* node = (std._Fac_node*)@new(8u);
         // A new node is pushed at the head. TidyFacets frees the list starting from the most
         // recently added facet.
         if (node != null)
         {
-            *(int*)node = (int)zd;
+            *(int*)node = (int)FacetListHead;
             *(int*)((nint)node + 4) = (int)p;
         }
-        zd = node;
+        FacetListHead = node;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -2940,10 +2941,10 @@ internal static partial class Module1
     [System.Security.SecurityCriticalAttribute]
     internal static unsafe void SetLock(object value)
     {
-        // The stored handle is cleared before avd stores the new value, so GetLockHandle cannot
-        // return a stale handle in between.
+        // The stored handle is cleared before StoreLockObject stores the new value, so
+        // GetLockHandle cannot return a stale handle in between.
         LockHandle = null;
-        avd(value);
+        StoreLockObject(value);
     }
 
     [System.Diagnostics.DebuggerStepThroughAttribute]
@@ -2951,7 +2952,7 @@ internal static partial class Module1
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool IsLockCreated()
     {
-        return ave() != null;
+        return GetLockObject() != null;
     }
 
     [System.Security.SecurityCriticalAttribute]
@@ -2963,7 +2964,7 @@ internal static partial class Module1
         if (!IsLockCreated())
         {
             LockHandle = null;
-            avd(new System.Object());
+            StoreLockObject(new System.Object());
             LockRefCount = 0;
         }
         
@@ -2981,7 +2982,7 @@ internal static partial class Module1
         LockRefCount = LockRefCount - 1;
         if (LockRefCount == 0)
         {
-            avf();
+            FreeLockHandle();
             return;
         }
         
@@ -2992,14 +2993,14 @@ internal static partial class Module1
     [System.Diagnostics.DebuggerStepThroughAttribute]
     internal static void EnterLock()
     {
-        System.Threading.Monitor.Enter(ave());
+        System.Threading.Monitor.Enter(GetLockObject());
     }
 
     [System.Security.SecurityCriticalAttribute]
     [System.Diagnostics.DebuggerStepThroughAttribute]
     internal static void ExitLock()
     {
-        System.Threading.Monitor.Exit(ave());
+        System.Threading.Monitor.Exit(GetLockObject());
     }
 
     [System.Security.SecurityCriticalAttribute]
@@ -3012,7 +3013,7 @@ internal static partial class Module1
         bool entered = false;
         if (IsLockCreated())
         {
-            System.Threading.Monitor.Enter(ave());
+            System.Threading.Monitor.Enter(GetLockObject());
             entered = true;
         }
         
@@ -3027,7 +3028,7 @@ internal static partial class Module1
         bool exited = false;
         if (IsLockCreated())
         {
-            System.Threading.Monitor.Exit(ave());
+            System.Threading.Monitor.Exit(GetLockObject());
             exited = true;
         }
         
@@ -3050,7 +3051,7 @@ internal static partial class Module1
         LockRefCount = LockRefCount - 1;
         if (LockRefCount == 0)
         {
-            avf();
+            FreeLockHandle();
             return;
         }
         
@@ -3156,9 +3157,9 @@ internal static partial class Module1
             System.IntPtr block = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             // Begin and end start equal, which means the list is empty. Both pointers are stored
             // encoded, as _atexit_helper expects.
-            zf = (void**)EncodePointer(block.ToPointer());
-            zg = zf;
-            ze = 32u;
+            __onexitbegin_m = (void**)EncodePointer(block.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             // result stays 0 when the lock could not be set up. In that case the list pointers are
             // not initialized.
             result = 1;

@@ -161,15 +161,15 @@ namespace Packager.Tests
         public void StartedModuleUnloadsOnceAndFailsToLoadInsideTheLoader()
         {
             // The first call into the module started it.
-            Assert.Equal(1, Module1.yp);
+            Assert.Equal(1, Module1.DomainCount);
             Assert.Equal(1, Module1.DomainInitialized);
-            Assert.True(Module1.ym && Module1.yo && Module1.yx);
+            Assert.True(Module1.ProcessInitialized && Module1.NativeInitialized && Module1.NativeStartedHere);
 
             calls.Clear();
             Assert.Equal(0, Module1._atexit_m_appdomain(&First));
-            fixed (uint* size = &Module1.ze)
-            fixed (void*** end = &Module1.zg)
-            fixed (void*** begin = &Module1.zf)
+            fixed (uint* size = &Module1.__exit_list_size)
+            fixed (void*** end = &Module1.__onexitend_m)
+            fixed (void*** begin = &Module1.__onexitbegin_m)
             {
                 Assert.Equal(0, Module1._atexit_helper(&Last, size, end, begin));
             }
@@ -177,8 +177,8 @@ namespace Packager.Tests
             Module1.OnDomainUnload(null, EventArgs.Empty);
 
             Assert.Equal(new[] { "first", "last" }, calls);
-            Assert.Equal(0, Module1.yp);
-            Assert.False(Module1.ym || Module1.yo || Module1.yx);
+            Assert.Equal(0, Module1.DomainCount);
+            Assert.False(Module1.ProcessInitialized || Module1.NativeInitialized || Module1.NativeStartedHere);
             // Both lists gave back their lock references, so nothing more can be registered.
             Assert.False(Module1.IsLockCreated());
             Assert.Equal(-1, Module1._atexit_m_appdomain(&First));
@@ -192,7 +192,7 @@ namespace Packager.Tests
                 CrtImplementationDetails.ModuleLoadException failure = Assert.Throws<CrtImplementationDetails.ModuleLoadException>(() => Module1.InitializeLanguageSupport(support));
                 Assert.Equal("The C++ module failed to load during native initialization.\n", failure.Message);
                 Assert.IsType<InvalidOperationException>(failure.InnerException);
-                Assert.Equal(0, Module1.yp);
+                Assert.Equal(0, Module1.DomainCount);
             }
             finally
             {
@@ -201,7 +201,7 @@ namespace Packager.Tests
                 // The module's start loads it again, as a new domain would.
                 typeof(Module1).TypeInitializer.Invoke(null, null);
             }
-            Assert.Equal(1, Module1.yp);
+            Assert.Equal(1, Module1.DomainCount);
             Assert.True(Module1.IsLockCreated());
         }
     }
