@@ -168,7 +168,7 @@ internal static partial class Module1
         InitializeDefaultDomain(p);
         if (ShouldInitialize())
         {
-            SetHandleTarget((ib*)p, "The C++ module failed to load during native initialization.\n");
+            SetHandleTarget((gcroot_String*)p, "The C++ module failed to load during native initialization.\n");
             if (!IsSafeToRunManagedInit())
             {
                 throw new System.InvalidOperationException("Managed start-up cannot run inside the loader's process attach or detach.");
@@ -178,14 +178,14 @@ internal static partial class Module1
                 NativeInitialized = true;
                 NativeStartedHere = true;
             }
-            SetHandleTarget((ib*)p, "The C++ module failed to load during process initialization.\n");
+            SetHandleTarget((gcroot_String*)p, "The C++ module failed to load during process initialization.\n");
             if (HasProcessStartup() && !ProcessInitialized)
             {
                 _initatexit_m();
                 ProcessInitialized = true;
             }
         }
-        SetHandleTarget((ib*)p, "The C++ module failed to load during appdomain initialization.\n");
+        SetHandleTarget((gcroot_String*)p, "The C++ module failed to load during appdomain initialization.\n");
         _initatexit_app_domain();
         DomainInitialized = 1;
         RegisterUnloadHandler(p);
@@ -204,115 +204,115 @@ internal static partial class Module1
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.af* zx(std.af* p0, ushort* p1, uint p2);
+    internal extern static unsafe std.basic_string_ushort* StringAssign(std.basic_string_ushort* p0, ushort* p1, uint p2);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.af* zx(std.af* p0, std.af* p1, uint p2, uint p3);
+    internal extern static unsafe std.basic_string_ushort* StringAssign(std.basic_string_ushort* p0, std.basic_string_ushort* p1, uint p2, uint p3);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.iz* auj(std.iz* p0, std.iz* p1, uint p2, uint p3);
+    internal extern static unsafe std.basic_string_wchar* WStringAssign(std.basic_string_wchar* p0, std.basic_string_wchar* p1, uint p2, uint p3);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe char* ayn(std.iz* p0);
+    internal extern static unsafe char* WStringBuffer(std.basic_string_wchar* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void* aae(uint p0, int p1);
+    internal extern static unsafe void* AllocateCharArray(uint p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void* ajq(uint p0, int p1);
+    internal extern static unsafe void* AllocateFileArray(uint p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void* ajs(uint p0, int p1);
+    internal extern static unsafe void* AllocateNodeArray(uint p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void* aqc(uint p0, int p1);
+    internal extern static unsafe void* AllocateDirArray(uint p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void* ava(uint p0, int p1);
+    internal extern static unsafe void* AllocateWCharArray(uint p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void agy(std.dy* p0, uint p1);
+    internal extern static unsafe void FileVectorReserve(std.vector_IFile* p0, uint p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void ape(std.bi* p0, uint p1);
+    internal extern static unsafe void DirVectorReserve(std.vector_IDir* p0, uint p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void aof(std.bi* p0);
+    internal extern static unsafe void FreeDirVector(std.vector_IDir* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void ard(std.bi* p0, uint p1, QUARK.FILE_SYS.IDir** p2);
+    internal extern static unsafe void DirVectorConstructN(std.vector_IDir* p0, uint p1, QUARK.FILE_SYS.IDir** p2);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void agr(std.bn* p0);
+    internal extern static unsafe void DestroyTree(std._Tree* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void aga(std.bb* p0);
+    internal extern static unsafe void DestroyOutputStringStream(std.basic_ostringstream_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void aiz(std.bq* p0);
+    internal extern static unsafe void NodeIteratorIncrement(std._Tree_unchecked_const_iterator* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void aka(std.bq* p0);
+    internal extern static unsafe void NodeIteratorDecrement(std._Tree_unchecked_const_iterator* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bv._Node* ayl(std.bn* p0, _GUID* p1);
+    internal extern static unsafe std._Tree_nod._Node* ConstTreeFindNode(std._Tree* p0, _GUID* p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bv._Node* aiu(std.bn* p0, _GUID* p1);
+    internal extern static unsafe std._Tree_nod._Node* TreeFindNode(std._Tree* p0, _GUID* p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bv._Node* akg(std.bw* p0, std.br* p1);
+    internal extern static unsafe std._Tree_nod._Node* CreateTreeNode(std._Tree_val* p0, std.pair_GUID_IObject* p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bo* ajt(std.bn* p0, std.bo* p1, std.ax p2, std.bv._Node* p3);
+    internal extern static unsafe std._Tree_const_iterator* TreeInsertNode(std._Tree* p0, std._Tree_const_iterator* p1, std._Tree_iterator p2, std._Tree_nod._Node* p3);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void aua(std._Fac_node* p0);
+    internal extern static unsafe void DestroyFacetNode(std._Fac_node* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe uint aqr(QUARK.FILE_SYS.SystemDirContainer* p0, int p1, QUARK.ba* p2);
+    internal extern static unsafe uint GetDirectory(QUARK.FILE_SYS.SystemDirContainer* p0, int p1, QUARK.DirPtr* p2);
 }

@@ -129,7 +129,7 @@ internal static partial class Module1
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe QLoggerLibInterface* GetNamedLogger(std.af* p0);
+    internal extern static unsafe QLoggerLibInterface* GetNamedLogger(std.basic_string_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -144,67 +144,67 @@ internal static partial class Module1
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bm* WriteNumber(std.bm* p0, uint p1);
+    internal extern static unsafe std.basic_ostream_ushort* WriteNumber(std.basic_ostream_ushort* p0, uint p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe ushort* StreamEback(std.bk* p0);
+    internal extern static unsafe ushort* StreamEback(std.basic_streambuf_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe ushort* StreamPbase(std.bk* p0);
+    internal extern static unsafe ushort* StreamPbase(std.basic_streambuf_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe ushort* StreamEgptr(std.bk* p0);
+    internal extern static unsafe ushort* StreamEgptr(std.basic_streambuf_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void StreamSetg(std.bk* p0, ushort* p1, ushort* p2, ushort* p3);
+    internal extern static unsafe void StreamSetg(std.basic_streambuf_ushort* p0, ushort* p1, ushort* p2, ushort* p3);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe ushort* StreamEpptr(std.bk* p0);
+    internal extern static unsafe ushort* StreamEpptr(std.basic_streambuf_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void StreamSetp(std.bk* p0, ushort* p1, ushort* p2);
+    internal extern static unsafe void StreamSetp(std.basic_streambuf_ushort* p0, ushort* p1, ushort* p2);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void StreamSetp(std.bk* p0, ushort* p1, ushort* p2, ushort* p3);
+    internal extern static unsafe void StreamSetp(std.basic_streambuf_ushort* p0, ushort* p1, ushort* p2, ushort* p3);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bl* InitStreamBase(std.bl* p0);
+    internal extern static unsafe std.basic_ios_ushort* InitStreamBase(std.basic_ios_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bm* ConstructOutputStream(std.bm* p0, std.bk* p1, [param:System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool p2, int p3);
+    internal extern static unsafe std.basic_ostream_ushort* ConstructOutputStream(std.basic_ostream_ushort* p0, std.basic_streambuf_ushort* p1, [param:System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool p2, int p3);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bk* ConstructStreamBuffer(std.bk* p0);
+    internal extern static unsafe std.basic_streambuf_ushort* ConstructStreamBuffer(std.basic_streambuf_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe long StreamPutN(std.bk* p0, ushort* p1, long p2);
+    internal extern static unsafe long StreamPutN(std.basic_streambuf_ushort* p0, ushort* p1, long p2);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe ushort WidenChar(std.cx* p0, sbyte p1);
+    internal extern static unsafe ushort WidenChar(std.ctype_ushort* p0, sbyte p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -244,42 +244,42 @@ internal static partial class Module1
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe ushort StreamPutChar(std.bk* p0, ushort p1);
+    internal extern static unsafe ushort StreamPutChar(std.basic_streambuf_ushort* p0, ushort p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void StreamPbump(std.bk* p0, int p1);
+    internal extern static unsafe void StreamPbump(std.basic_streambuf_ushort* p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void StreamGbump(std.bk* p0, int p1);
+    internal extern static unsafe void StreamGbump(std.basic_streambuf_ushort* p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe ushort* StreamGptr(std.bk* p0);
+    internal extern static unsafe ushort* StreamGptr(std.basic_streambuf_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe ushort* StreamGnext(std.bk* p0);
+    internal extern static unsafe ushort* StreamGnext(std.basic_streambuf_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe ushort* StreamPptr(std.bk* p0);
+    internal extern static unsafe ushort* StreamPptr(std.basic_streambuf_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void StreamInitPointers(std.bk* p0);
+    internal extern static unsafe void StreamInitPointers(std.basic_streambuf_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void DestroyOutputStream(std.bm* p0);
+    internal extern static unsafe void DestroyOutputStream(std.basic_ostream_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("KERNEL32.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -294,7 +294,7 @@ internal static partial class Module1
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe ushort StreamFill(std.bl* p0);
+    internal extern static unsafe ushort StreamFill(std.basic_ios_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -330,27 +330,27 @@ internal static partial class Module1
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void OutputStreamSuffix(std.bm* p0);
+    internal extern static unsafe void OutputStreamSuffix(std.basic_ostream_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bk* StreamRdbuf(std.bl* p0);
+    internal extern static unsafe std.basic_streambuf_ushort* StreamRdbuf(std.basic_ios_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void StreamSetState(std.bl* p0, int p1, [param:System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool p2);
+    internal extern static unsafe void StreamSetState(std.basic_ios_ushort* p0, int p1, [param:System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool p2);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bm* FlushOutputStream(std.bm* p0);
+    internal extern static unsafe std.basic_ostream_ushort* FlushOutputStream(std.basic_ostream_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bm* StreamTie(std.bl* p0);
+    internal extern static unsafe std.basic_ostream_ushort* StreamTie(std.basic_ios_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -435,7 +435,7 @@ internal static partial class Module1
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void DestroyIos(std.bl* p0);
+    internal extern static unsafe void DestroyIos(std.basic_ios_ushort* p0);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -470,7 +470,7 @@ internal static partial class Module1
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe void WriteLog(QLoggerLibInterface* p0, LogType p1, sbyte* p2, sbyte* p3, int p4, std.bb* p5, LogLevel p6);
+    internal extern static unsafe void WriteLog(QLoggerLibInterface* p0, LogType p1, sbyte* p2, sbyte* p3, int p4, std.basic_ostringstream_ushort* p5, LogLevel p6);
 
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -500,7 +500,7 @@ internal static partial class Module1
     [System.Runtime.InteropServices.DllImport("Module1Native.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    internal extern static unsafe std.bm* WriteNumber(std.bm* p0, int p1);
+    internal extern static unsafe std.basic_ostream_ushort* WriteNumber(std.basic_ostream_ushort* p0, int p1);
 
     [System.Runtime.InteropServices.DllImport("KERNEL32.dll", CallingConvention=System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError=true)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -600,7 +600,7 @@ internal static partial class Module1
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     internal extern static unsafe void* memcpy(void* p0, void* p1, uint p2);
 
-    internal static unsafe void TidyString(std.af* p)
+    internal static unsafe void TidyString(std.basic_string_ushort* p)
     {
         // Capacity is stored at offset 20. A value of 8 or more means the characters live on the
         // heap, at the pointer held at offset 0. Below 8 they sit inline in the object.
@@ -614,28 +614,28 @@ internal static partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.ag* AssignAllocator(std.ag* p, std.ag* s)
+    internal static unsafe std.allocator_ushort* AssignAllocator(std.allocator_ushort* p, std.allocator_ushort* s)
     {
         return p;
     }
 
-    internal static unsafe std.ai* ConstructStringValue(std.ai* p, std.ag* _Al)
+    internal static unsafe std._String_val_ushort* ConstructStringValue(std._String_val_ushort* p, std.allocator_ushort* _Al)
     {
         return p;
     }
 
-    internal static unsafe std.ag* ConstructAllocator(std.ag* p)
+    internal static unsafe std.allocator_ushort* ConstructAllocator(std.allocator_ushort* p)
     {
         return p;
     }
 
-    internal static unsafe void DestroyStringValue(std.ai* p)
+    internal static unsafe void DestroyStringValue(std._String_val_ushort* p)
     {
         return;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool StringContainsPointer(std.af* p, ushort* _Ptr)
+    internal static unsafe bool StringContainsPointer(std.basic_string_ushort* p, ushort* _Ptr)
     {
         if (_Ptr == null) {
             return false;
@@ -652,7 +652,7 @@ internal static partial class Module1
         return (nuint)(*(int *)((nint)p + 16) * 2 + (nint)buffer) > (nuint)_Ptr;
     }
 
-    internal static unsafe uint StringSize(std.af* p)
+    internal static unsafe uint StringSize(std.basic_string_ushort* p)
     {
         return (uint)*(int *)((nint)p + (System.IntPtr)16);
     }
@@ -667,23 +667,23 @@ internal static partial class Module1
         return (ushort*)memmove((void*)_First1, (void*)_First2, _Count << 1);
     }
 
-    internal static unsafe uint AllocatorMaxSize(std.ag* p)
+    internal static unsafe uint AllocatorMaxSize(std.allocator_ushort* p)
     {
         return 2147483647;
     }
 
-    internal static unsafe uint StringMaxSize(std.af* p)
+    internal static unsafe uint StringMaxSize(std.basic_string_ushort* p)
     {
         // One below the allocator limit, so there is always room for the terminator.
         return 2147483646;
     }
 
-    internal static unsafe ushort* AllocateChars(std.ag* p, uint _Count)
+    internal static unsafe ushort* AllocateChars(std.allocator_ushort* p, uint _Count)
     {
-        return (ushort*)aae(_Count, 0);
+        return (ushort*)AllocateCharArray(_Count, 0);
     }
 
-    internal static unsafe void DeallocateChars(std.ag* p, ushort* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateChars(std.allocator_ushort* p, ushort* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -693,7 +693,7 @@ internal static partial class Module1
         *_Left = *_Right;
     }
 
-    internal static unsafe void StringEos(std.af* p, uint _Newsize)
+    internal static unsafe void StringEos(std.basic_string_ushort* p, uint _Newsize)
     {
         *(int *)((nint)p + (System.IntPtr)16) = (int)_Newsize;
         ushort* buffer = 8u <= (uint)*(int *)((nint)p + 20) ? (ushort*)*(int*)p : (ushort*)p;
@@ -711,17 +711,17 @@ internal static partial class Module1
         return (uint)(int)((nint)end - (nint)_First >> 1);
     }
 
-    internal static unsafe std.af* AssignWide(std.af* p, ushort* _Ptr)
+    internal static unsafe std.basic_string_ushort* AssignWide(std.basic_string_ushort* p, ushort* _Ptr)
     {
         ushort* end = _Ptr;
         while (*end != 0) {
             end++;
         }
         uint length = (uint)(int)((nint)end - (nint)_Ptr >> 1);
-        return zx(p, _Ptr, length);
+        return StringAssign(p, _Ptr, length);
     }
 
-    internal static unsafe std.af* ConstructFromWide(std.af* p, ushort* _Ptr)
+    internal static unsafe std.basic_string_ushort* ConstructFromWide(std.basic_string_ushort* p, ushort* _Ptr)
     {
         *(int *)((nint)p + (System.IntPtr)20) = 7;
         *(int *)((nint)p + (System.IntPtr)16) = 0;
@@ -731,7 +731,7 @@ internal static partial class Module1
             end++;
         }
         uint length = (uint)(int)((nint)end - (nint)_Ptr >> 1);
-        zx(p, _Ptr, length);
+        StringAssign(p, _Ptr, length);
         return p;
     }
 
@@ -770,18 +770,18 @@ internal static partial class Module1
         return;
     }
 
-    internal static unsafe QUARK.FILE_SYS.IDir* GetDirPointer(QUARK.ba* p)
+    internal static unsafe QUARK.FILE_SYS.IDir* GetDirPointer(QUARK.DirPtr* p)
     {
         return (QUARK.FILE_SYS.IDir*)(*(int *)((nint)p + (System.IntPtr)4));
     }
 
-    internal static unsafe QUARK.FILE_SYS.IFile* GetFilePointer(QUARK.bd* p)
+    internal static unsafe QUARK.FILE_SYS.IFile* GetFilePointer(QUARK.FilePtr* p)
     {
         return (QUARK.FILE_SYS.IFile*)(*(int *)((nint)p + (System.IntPtr)4));
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.bs* AssignNodeAllocator(std.bs* p, std.bs* s)
+    internal static unsafe std.allocator_pair_GUID_IObject* AssignNodeAllocator(std.allocator_pair_GUID_IObject* p, std.allocator_pair_GUID_IObject* s)
     {
         return p;
     }
@@ -858,11 +858,11 @@ internal static partial class Module1
         return null;
     }
 
-    internal static unsafe void DestroyLogStream(std.bb* p)
+    internal static unsafe void DestroyLogStream(std.basic_ostringstream_ushort* p)
     {
-        std.bb* stream = (std.bb*)((nint)p + 80);
-        aga(stream);
-        DestroyIos((std.bl*)stream);
+        std.basic_ostringstream_ushort* stream = (std.basic_ostringstream_ushort*)((nint)p + 80);
+        DestroyOutputStringStream(stream);
+        DestroyIos((std.basic_ios_ushort*)stream);
     }
 
     internal static unsafe int CreateDirectory(QUARK.FILE_SYS.WDir* p)
@@ -994,12 +994,12 @@ internal static partial class Module1
         return s;
     }
 
-    internal static unsafe QUARK.FILE_SYS.IDir* DirPointerTarget(QUARK.ba* p)
+    internal static unsafe QUARK.FILE_SYS.IDir* DirPointerTarget(QUARK.DirPtr* p)
     {
         return (QUARK.FILE_SYS.IDir*)(*(int *)((nint)p + (System.IntPtr)4));
     }
 
-    internal static unsafe QUARK.FILE_SYS.IDir* ReleaseDirPointer(QUARK.ba* p)
+    internal static unsafe QUARK.FILE_SYS.IDir* ReleaseDirPointer(QUARK.DirPtr* p)
     {
         // Hands the pointer over to the caller and clears the slot, so the holder no longer refers
         // to it.
@@ -1008,19 +1008,19 @@ internal static partial class Module1
         return (QUARK.FILE_SYS.IDir*)dir;
     }
 
-    internal static unsafe uint AddRefContents(QUARK.dx* p)
+    internal static unsafe uint AddRefContents(QUARK.DirContentsImpl* p)
     {
         // The reference count at offset 20 is raised atomically. The returned value is the new
         // count.
         return (uint)InterlockedIncrement((int*)((nint)p + 20));
     }
 
-    internal static unsafe std.bh* ContentsInterfaces(QUARK.dx* p)
+    internal static unsafe std.map_GUID_IObject* ContentsInterfaces(QUARK.DirContentsImpl* p)
     {
-        return (std.bh*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
     }
 
-    internal static unsafe void PushBackFile(std.dy* p, QUARK.FILE_SYS.IFile** _Val)
+    internal static unsafe void PushBackFile(std.vector_IFile* p, QUARK.FILE_SYS.IFile** _Val)
     {
         uint last = (uint)*(int *)((nint)p + 4);
         // Checks whether _Val points into this vector's own storage. Growing the vector could move
@@ -1028,14 +1028,14 @@ internal static partial class Module1
         bool inside = !((nuint)_Val >= last) && !((uint)*(int *)p > (nuint)_Val);
         if (inside)
         {
-            // The index in 4-byte elements survives the reallocation made by agy. The raw pointer
-            // would not.
+            // The index in 4-byte elements survives the reallocation made by FileVectorReserve. The
+            // raw pointer would not.
             nint index = (nint)_Val - *(int *)p >> 2;
             // The vector is full when the last pointer (offset 4) equals the end of capacity
-            // (offset 8). agy makes room for one more.
+            // (offset 8). FileVectorReserve makes room for one more.
             if ((int)last == *(int *)((nint)p + 8))
             {
-                agy(p, 1u);
+                FileVectorReserve(p, 1u);
             }
             // The source element is found again at the same index in the possibly moved storage.
             QUARK.FILE_SYS.IFile** source = (QUARK.FILE_SYS.IFile**)(index * 4 + *(int *)p);
@@ -1049,7 +1049,7 @@ internal static partial class Module1
         {
             if ((int)last == *(int *)((nint)p + 8))
             {
-                agy(p, 1u);
+                FileVectorReserve(p, 1u);
             }
             QUARK.FILE_SYS.IFile** target = (QUARK.FILE_SYS.IFile**)*(int *)((nint)p + 4);
             if (target != null)
@@ -1060,7 +1060,7 @@ internal static partial class Module1
         *(int *)((nint)p + 4) = *(int *)((nint)p + 4) + 4;
     }
 
-    internal static unsafe void TidyFileVector(std.dy* p)
+    internal static unsafe void TidyFileVector(std.vector_IFile* p)
     {
         if (*(int *)p != 0)
         {
@@ -1072,46 +1072,46 @@ internal static partial class Module1
         *(int *)((nint)p + 8) = 0;
     }
 
-    internal static unsafe uint FileVectorSize(std.dy* p)
+    internal static unsafe uint FileVectorSize(std.vector_IFile* p)
     {
         return (uint)(*(int *)((nint)p + (System.IntPtr)4) - *(int *)p) >> 2;
     }
 
-    internal static unsafe QUARK.FILE_SYS.IFile** FileVectorAt(std.dy* p, uint _Pos)
+    internal static unsafe QUARK.FILE_SYS.IFile** FileVectorAt(std.vector_IFile* p, uint _Pos)
     {
         return (QUARK.FILE_SYS.IFile**)((int)(_Pos * 4u) + *(int *)p);
     }
 
-    internal static unsafe QUARK.FILE_SYS.IFile* FilePointerTarget(QUARK.bd* p)
+    internal static unsafe QUARK.FILE_SYS.IFile* FilePointerTarget(QUARK.FilePtr* p)
     {
         return (QUARK.FILE_SYS.IFile*)(*(int *)((nint)p + (System.IntPtr)4));
     }
 
-    internal static unsafe QUARK.FILE_SYS.IFile* ReleaseFilePointer(QUARK.bd* p)
+    internal static unsafe QUARK.FILE_SYS.IFile* ReleaseFilePointer(QUARK.FilePtr* p)
     {
         int file = *(int *)((nint)p + 4);
         *(int *)((nint)p + 4) = 0;
         return (QUARK.FILE_SYS.IFile*)file;
     }
 
-    internal static unsafe uint AddRefDirectory(QUARK.dz* p)
+    internal static unsafe uint AddRefDirectory(QUARK.DirImpl* p)
     {
         return (uint)InterlockedIncrement((int*)((nint)p + 20));
     }
 
-    internal static unsafe std.bh* DirectoryInterfaces(QUARK.dz* p)
+    internal static unsafe std.map_GUID_IObject* DirectoryInterfaces(QUARK.DirImpl* p)
     {
-        return (std.bh*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
     }
 
-    internal static unsafe ushort StreamPutBack(std.be* p, ushort _Meta)
+    internal static unsafe ushort StreamPutBack(std.basic_stringbuf_ushort* p, ushort _Meta)
     {
         // Putback works only when there is a read position that is above the start of the buffer.
-        if (StreamGptr((std.bk*)p) != null && (nuint)StreamGptr((std.bk*)p) > (nuint)StreamEback((std.bk*)p))
+        if (StreamGptr((std.basic_streambuf_ushort*)p) != null && (nuint)StreamGptr((std.basic_streambuf_ushort*)p) > (nuint)StreamEback((std.basic_streambuf_ushort*)p))
         {
             if (_Meta != 65535)
             {
-                ushort* previous = (ushort*)((nint)StreamGptr((std.bk*)p) - 2);
+                ushort* previous = (ushort*)((nint)StreamGptr((std.basic_streambuf_ushort*)p) - 2);
                 // If the character to push back differs from the one already there and flag bit 2
                 // is set in the state at offset 64, the buffer is treated as not writable for this
                 // and the putback is refused.
@@ -1120,10 +1120,10 @@ internal static partial class Module1
                     return 65535;
                 }
             }
-            StreamGbump((std.bk*)p, -1);
+            StreamGbump((std.basic_streambuf_ushort*)p, -1);
             if (_Meta != 65535)
             {
-                *StreamGptr((std.bk*)p) = _Meta;
+                *StreamGptr((std.basic_streambuf_ushort*)p) = _Meta;
             }
             // Pushing back EOF (65535) only steps back one place and returns 0. Any other value is
             // written and returned.
@@ -1132,59 +1132,59 @@ internal static partial class Module1
         return 65535;
     }
 
-    internal static unsafe ushort StreamUnderflow(std.be* p)
+    internal static unsafe ushort StreamUnderflow(std.basic_stringbuf_ushort* p)
     {
-        if (StreamGptr((std.bk*)p) == null)
+        if (StreamGptr((std.basic_streambuf_ushort*)p) == null)
         {
             return 65535;
         }
-        if ((nuint)StreamGptr((std.bk*)p) < (nuint)StreamEgptr((std.bk*)p))
+        if ((nuint)StreamGptr((std.basic_streambuf_ushort*)p) < (nuint)StreamEgptr((std.basic_streambuf_ushort*)p))
         {
-            return *StreamGptr((std.bk*)p);
+            return *StreamGptr((std.basic_streambuf_ushort*)p);
         }
         // If there is no more to read, the read end is extended up to the write position, unless
         // bit 4 blocks reading. Offset 60 keeps the highest mark written so far.
-        if ((*(int *)((nint)p + 64) & 4) == 0 && StreamPptr((std.bk*)p) != null)
+        if ((*(int *)((nint)p + 64) & 4) == 0 && StreamPptr((std.basic_streambuf_ushort*)p) != null)
         {
             nuint seekHigh = (uint)*(int *)((nint)p + 60);
-            if ((nuint)StreamPptr((std.bk*)p) > (nuint)StreamGptr((std.bk*)p) || !(seekHigh <= (nuint)StreamGptr((std.bk*)p)))
+            if ((nuint)StreamPptr((std.basic_streambuf_ushort*)p) > (nuint)StreamGptr((std.basic_streambuf_ushort*)p) || !(seekHigh <= (nuint)StreamGptr((std.basic_streambuf_ushort*)p)))
             {
                 // The high mark only moves forward, to the current write pointer.
-                if (!(seekHigh >= (nuint)StreamPptr((std.bk*)p)))
+                if (!(seekHigh >= (nuint)StreamPptr((std.basic_streambuf_ushort*)p)))
                 {
-                    *(int *)((nint)p + 60) = (int)StreamPptr((std.bk*)p);
+                    *(int *)((nint)p + 60) = (int)StreamPptr((std.basic_streambuf_ushort*)p);
                 }
-                StreamSetg((std.bk*)p, StreamEback((std.bk*)p), StreamGptr((std.bk*)p), (ushort*)*(int *)((nint)p + 60));
-                return *StreamGptr((std.bk*)p);
+                StreamSetg((std.basic_streambuf_ushort*)p, StreamEback((std.basic_streambuf_ushort*)p), StreamGptr((std.basic_streambuf_ushort*)p), (ushort*)*(int *)((nint)p + 60));
+                return *StreamGptr((std.basic_streambuf_ushort*)p);
             }
         }
         return 65535;
     }
 
-    internal static unsafe void DestroyInterfaceMap(std.bh* p)
+    internal static unsafe void DestroyInterfaceMap(std.map_GUID_IObject* p)
     {
-        agr((std.bn*)p);
+        DestroyTree((std._Tree*)p);
     }
 
-    internal static unsafe std.bo* TreeEnd(std.bn* p, std.bo* s)
+    internal static unsafe std._Tree_const_iterator* TreeEnd(std._Tree* p, std._Tree_const_iterator* s)
     {
         *(int*)s = *(int *)((nint)p + 4);
         return s;
     }
 
-    internal static unsafe std.ax* TreeEnd(std.bn* p, std.ax* s)
+    internal static unsafe std._Tree_iterator* TreeEnd(std._Tree* p, std._Tree_iterator* s)
     {
         *(int*)s = *(int *)((nint)p + 4);
         return s;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool FileVectorInside(std.dy* p, QUARK.FILE_SYS.IFile** _Ptr)
+    internal static unsafe bool FileVectorInside(std.vector_IFile* p, QUARK.FILE_SYS.IFile** _Ptr)
     {
         return !((nuint)_Ptr >= (uint)*(int *)((nint)p + 4)) && !((uint)*(int *)p > (nuint)_Ptr);
     }
 
-    internal static unsafe void DestroyFileVector(std.dy* p)
+    internal static unsafe void DestroyFileVector(std.vector_IFile* p)
     {
         if (*(int *)p != 0)
         {
@@ -1196,74 +1196,74 @@ internal static partial class Module1
         *(int *)((nint)p + 8) = 0;
     }
 
-    internal static unsafe void DestroyFileRange(std.dy* p, QUARK.FILE_SYS.IFile** s, QUARK.FILE_SYS.IFile** t)
+    internal static unsafe void DestroyFileRange(std.vector_IFile* p, QUARK.FILE_SYS.IFile** s, QUARK.FILE_SYS.IFile** t)
     {
     
     }
 
-    internal static unsafe void DestroyFileVal(std.ed* p)
+    internal static unsafe void DestroyFileVal(std._Vector_val_IFile* p)
     {
         return;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.ea* AssignFileAllocator(std.ea* p, std.ea* s)
+    internal static unsafe std.allocator_IFile* AssignFileAllocator(std.allocator_IFile* p, std.allocator_IFile* s)
     {
         return p;
     }
 
-    internal static unsafe void StreamTidy(std.be* p)
+    internal static unsafe void StreamTidy(std.basic_stringbuf_ushort* p)
     {
         // Bit 1 of the state means the buffer memory belongs to this stream. Only then is it
         // freed. After this the pointers are cleared and the bit is removed, so a second tidy
         // frees nothing.
         if((*(int *)((nint)p + (System.IntPtr)64) & 1) != 0)
         {
-            if (StreamPptr((std.bk*)p) != null)
+            if (StreamPptr((std.basic_streambuf_ushort*)p) != null)
             {
-                StreamEpptr((std.bk*)p);
+                StreamEpptr((std.basic_streambuf_ushort*)p);
             }
             else
             {
-                StreamEgptr((std.bk*)p);
+                StreamEgptr((std.basic_streambuf_ushort*)p);
             }
-            StreamEback((std.bk*)p);
-            delete((void*)StreamEback((std.bk*)p));
+            StreamEback((std.basic_streambuf_ushort*)p);
+            delete((void*)StreamEback((std.basic_streambuf_ushort*)p));
         }
         
-        StreamSetg((std.bk*)p, null, null, null);
-        StreamSetp((std.bk*)p, null, null);
+        StreamSetg((std.basic_streambuf_ushort*)p, null, null, null);
+        StreamSetp((std.basic_streambuf_ushort*)p, null, null);
         *(int *)((nint)p + (System.IntPtr)60) = 0;
         *(int *)((nint)p + (System.IntPtr)64) = *(int *)((nint)p + (System.IntPtr)64) & -2;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool TreeIteratorNotEqual(std.ax* p, std.ax* _Right)
+    internal static unsafe bool TreeIteratorNotEqual(std._Tree_iterator* p, std._Tree_iterator* _Right)
     {
         return *(int *)p != *(int *)_Right;
     }
 
-    internal static unsafe std.br* TreeIteratorValue(std.bo* p)
+    internal static unsafe std.pair_GUID_IObject* TreeIteratorValue(std._Tree_const_iterator* p)
     {
         // The node value starts at offset 12, after the left, parent and right links of 4 bytes
         // each. NodeKey and NodeValue use the same offset.
-        return (std.br*)((nint)(*(int *)p) + (System.IntPtr)12);
+        return (std.pair_GUID_IObject*)((nint)(*(int *)p) + (System.IntPtr)12);
     }
 
-    internal static unsafe std.br* TreeIteratorPointer(std.bo* p)
+    internal static unsafe std.pair_GUID_IObject* TreeIteratorPointer(std._Tree_const_iterator* p)
     {
-        return (std.br*)((nint)(*(int *)p) + (System.IntPtr)12);
+        return (std.pair_GUID_IObject*)((nint)(*(int *)p) + (System.IntPtr)12);
     }
 
-    internal static unsafe std.bo* TreeFind(std.bn* p, std.bo* s, _GUID* _Keyval)
+    internal static unsafe std._Tree_const_iterator* TreeFind(std._Tree* p, std._Tree_const_iterator* s, _GUID* _Keyval)
     {
-        *(int*)s = (int)ayl(p, _Keyval);
+        *(int*)s = (int)ConstTreeFindNode(p, _Keyval);
         return s;
     }
 
-    internal static unsafe std.ax* TreeFind(std.bn* p, std.ax* s, _GUID* _Keyval)
+    internal static unsafe std._Tree_iterator* TreeFind(std._Tree* p, std._Tree_iterator* s, _GUID* _Keyval)
     {
-        *(int*)s = (int)aiu(p, _Keyval);
+        *(int*)s = (int)TreeFindNode(p, _Keyval);
         return s;
     }
 
@@ -1272,109 +1272,109 @@ internal static partial class Module1
     /// right child in a loop. Byte 33 of a node is nonzero for the sentinel, which ends both the
     /// recursion and the loop. The right pointer is read before the node is deleted.
     /// </summary>
-    internal static unsafe void TreeErase(std.bn* p, std.bv._Node* _Rootnode)
+    internal static unsafe void TreeErase(std._Tree* p, std._Tree_nod._Node* _Rootnode)
     {
-        std.bv._Node* node = _Rootnode;
+        std._Tree_nod._Node* node = _Rootnode;
         while (*(sbyte*)((nint)node + 33) == 0)
         {
             // The offset +8 here is the same slot that NodeRight names.
-            TreeErase(p, (std.bv._Node*)*(int *)((nint)node + 8));
+            TreeErase(p, (std._Tree_nod._Node*)*(int *)((nint)node + 8));
             // The right child is read from offset 0, which NodeLeft treats as the left link.
-            node = (std.bv._Node*)*(int *)node;
+            node = (std._Tree_nod._Node*)*(int *)node;
             delete((void*)_Rootnode);
             _Rootnode = node;
         }
     }
 
-    internal static unsafe std.bv._Node** TreeLeftmost(std.bn* p)
+    internal static unsafe std._Tree_nod._Node** TreeLeftmost(std._Tree* p)
     {
-        return (std.bv._Node**)(*(int *)((nint)p + (System.IntPtr)4));
+        return (std._Tree_nod._Node**)(*(int *)((nint)p + (System.IntPtr)4));
     }
 
-    internal static unsafe std.bv._Node** TreeRightmost(std.bn* p)
+    internal static unsafe std._Tree_nod._Node** TreeRightmost(std._Tree* p)
     {
-        return (std.bv._Node**)((*(int *)((nint)p + (System.IntPtr)4)) + 8);
+        return (std._Tree_nod._Node**)((*(int *)((nint)p + (System.IntPtr)4)) + 8);
     }
 
-    internal static unsafe std.bv._Node** TreeRoot(std.bn* p)
+    internal static unsafe std._Tree_nod._Node** TreeRoot(std._Tree* p)
     {
-        return (std.bv._Node**)((*(int *)((nint)p + (System.IntPtr)4)) + 4);
+        return (std._Tree_nod._Node**)((*(int *)((nint)p + (System.IntPtr)4)) + 4);
     }
 
-    internal static unsafe void FreeTreeHead(std.bw* p)
+    internal static unsafe void FreeTreeHead(std._Tree_val* p)
     {
         delete((void*)(*(int *)((nint)p + (System.IntPtr)4)));
     }
 
-    internal static unsafe sbyte* NodeColor(std.bv._Node* _Pnode)
+    internal static unsafe sbyte* NodeColor(std._Tree_nod._Node* _Pnode)
     {
         return (sbyte*)((nint)_Pnode + (System.IntPtr)32);
     }
 
-    internal static unsafe sbyte* NodeIsNil(std.bv._Node* _Pnode)
+    internal static unsafe sbyte* NodeIsNil(std._Tree_nod._Node* _Pnode)
     {
         return (sbyte*)((nint)_Pnode + (System.IntPtr)33);
     }
 
-    internal static unsafe _GUID* NodeKey(std.bv._Node* _Pnode)
+    internal static unsafe _GUID* NodeKey(std._Tree_nod._Node* _Pnode)
     {
         return (_GUID*)((nint)_Pnode + 12);
     }
 
-    internal static unsafe std.bv._Node** NodeLeft(std.bv._Node* _Pnode)
+    internal static unsafe std._Tree_nod._Node** NodeLeft(std._Tree_nod._Node* _Pnode)
     {
-        return (std.bv._Node**)_Pnode;
+        return (std._Tree_nod._Node**)_Pnode;
     }
 
-    internal static unsafe std.bv._Node** NodeParent(std.bv._Node* _Pnode)
+    internal static unsafe std._Tree_nod._Node** NodeParent(std._Tree_nod._Node* _Pnode)
     {
-        return (std.bv._Node**)((nint)_Pnode + (System.IntPtr)4);
+        return (std._Tree_nod._Node**)((nint)_Pnode + (System.IntPtr)4);
     }
 
-    internal static unsafe std.bv._Node** NodeRight(std.bv._Node* _Pnode)
+    internal static unsafe std._Tree_nod._Node** NodeRight(std._Tree_nod._Node* _Pnode)
     {
-        return (std.bv._Node**)((nint)_Pnode + (System.IntPtr)8);
+        return (std._Tree_nod._Node**)((nint)_Pnode + (System.IntPtr)8);
     }
 
-    internal static unsafe std.br* NodeValue(std.bv._Node* _Pnode)
+    internal static unsafe std.pair_GUID_IObject* NodeValue(std._Tree_nod._Node* _Pnode)
     {
-        return (std.br*)((nint)_Pnode + 12);
+        return (std.pair_GUID_IObject*)((nint)_Pnode + 12);
     }
 
-    internal static unsafe std.bs* ConstructNodeAllocator(std.bs* p)
+    internal static unsafe std.allocator_pair_GUID_IObject* ConstructNodeAllocator(std.allocator_pair_GUID_IObject* p)
     {
-        return (std.bs*)p;
+        return (std.allocator_pair_GUID_IObject*)p;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool CompareKeys(std.ay* p, _GUID* _Left, _GUID* _Right)
+    internal static unsafe bool CompareKeys(std.less_GUID* p, _GUID* _Left, _GUID* _Right)
     {
         return IsLessThanGUID(_Left, _Right);
     }
 
-    internal static unsafe void DeallocateNode(std.bx* p, std.bv._Node* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateNode(std.allocator_Tree_node* p, std._Tree_nod._Node* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe uint FileVectorCapacity(std.dy* p)
+    internal static unsafe uint FileVectorCapacity(std.vector_IFile* p)
     {
         return (uint)(*(int *)((nint)p + (System.IntPtr)8) - *(int *)p) >> 2;
     }
 
-    internal static unsafe uint FileVectorMaxSize(std.dy* p)
+    internal static unsafe uint FileVectorMaxSize(std.vector_IFile* p)
     {
         // 1073741823 is uint.MaxValue / 4: the largest element count whose byte size fits in 32
         // bits.
         return 1073741823;
     }
 
-    internal static unsafe void DestroyFileElements(std.dy* p, QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last)
+    internal static unsafe void DestroyFileElements(std.vector_IFile* p, QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last)
     {
     
     }
 
-    internal static unsafe uint FileVectorGrowTo(std.dy* p, uint _Count)
+    internal static unsafe uint FileVectorGrowTo(std.vector_IFile* p, uint _Count)
     {
         uint capacity = (uint)(*(int *)((nint)p + 8) - *(int *)p >> 2);
         // Growth is 1.5 times the current capacity unless that passes the 1073741823-element cap.
@@ -1386,12 +1386,12 @@ internal static partial class Module1
         return grown < _Count ? _Count : grown;
     }
 
-    internal static unsafe void DeallocateFiles(std.ea* p, QUARK.FILE_SYS.IFile** _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateFiles(std.allocator_IFile* p, QUARK.FILE_SYS.IFile** _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe int StreamModeFlags(std.be* p, int _Mode)
+    internal static unsafe int StreamModeFlags(std.basic_stringbuf_ushort* p, int _Mode)
     {
         // Maps open-mode bits to state bits. Example: a mode with bit 1 set and bit 2 clear gives
         // 2. The value 4 is set when bit 1 is absent.
@@ -1415,75 +1415,75 @@ internal static partial class Module1
         return flags;
     }
 
-    internal static unsafe std.ax* ConstructTreeIterator(std.ax* p, std.bv._Node* _Pnode, std.bw* _Plist)
+    internal static unsafe std._Tree_iterator* ConstructTreeIterator(std._Tree_iterator* p, std._Tree_nod._Node* _Pnode, std._Tree_val* _Plist)
     {
         *(int*)p = (int)_Pnode;
-        return (std.ax*)p;
+        return (std._Tree_iterator*)p;
     }
 
-    internal static unsafe std.br* TreeIteratorDeref(std.ax* p)
+    internal static unsafe std.pair_GUID_IObject* TreeIteratorDeref(std._Tree_iterator* p)
     {
-        return (std.br*)((nint)(*(int *)p) + (System.IntPtr)12);
+        return (std.pair_GUID_IObject*)((nint)(*(int *)p) + (System.IntPtr)12);
     }
 
-    internal static unsafe std.ax* TreeIteratorIncrement(std.ax* p)
+    internal static unsafe std._Tree_iterator* TreeIteratorIncrement(std._Tree_iterator* p)
     {
-        aiz((std.bq*)p);
-        return (std.ax*)p;
+        NodeIteratorIncrement((std._Tree_unchecked_const_iterator*)p);
+        return (std._Tree_iterator*)p;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool TreeIteratorEqual(std.ax* p, std.ax* _Right)
+    internal static unsafe bool TreeIteratorEqual(std._Tree_iterator* p, std._Tree_iterator* _Right)
     {
         return *(int *)p == *(int *)_Right;
     }
 
-    internal static unsafe std.bv._Node* IteratorNode(std.bq* p)
+    internal static unsafe std._Tree_nod._Node* IteratorNode(std._Tree_unchecked_const_iterator* p)
     {
-        return (std.bv._Node*)*(int *)p;
+        return (std._Tree_nod._Node*)*(int *)p;
     }
 
-    internal static unsafe std.bo* ConstructConstTreeIterator(std.bo* p, std.bv._Node* _Pnode, std.bw* _Plist)
+    internal static unsafe std._Tree_const_iterator* ConstructConstTreeIterator(std._Tree_const_iterator* p, std._Tree_nod._Node* _Pnode, std._Tree_val* _Plist)
     {
         *(int*)p = (int)_Pnode;
-        return (std.bo*)p;
+        return (std._Tree_const_iterator*)p;
     }
 
-    internal static unsafe std.bo* ConstTreeIteratorIncrement(std.bo* p)
+    internal static unsafe std._Tree_const_iterator* ConstTreeIteratorIncrement(std._Tree_const_iterator* p)
     {
-        aiz((std.bq*)p);
-        return (std.bo*)p;
+        NodeIteratorIncrement((std._Tree_unchecked_const_iterator*)p);
+        return (std._Tree_const_iterator*)p;
     }
 
-    internal static unsafe QUARK.FILE_SYS.IFile** AllocateFiles(std.ea* p, uint _Count)
+    internal static unsafe QUARK.FILE_SYS.IFile** AllocateFiles(std.allocator_IFile* p, uint _Count)
     {
-        return (QUARK.FILE_SYS.IFile**)ajq(_Count, 0);
+        return (QUARK.FILE_SYS.IFile**)AllocateFileArray(_Count, 0);
     }
 
-    internal static unsafe uint FileAllocatorMaxSize(std.ea* p)
+    internal static unsafe uint FileAllocatorMaxSize(std.allocator_IFile* p)
     {
         return 1073741823;
     }
 
-    internal static unsafe std.bq* ConstructNodeIterator(std.bq* p, std.bv._Node* _Pnode, std.bw* _Plist)
+    internal static unsafe std._Tree_unchecked_const_iterator* ConstructNodeIterator(std._Tree_unchecked_const_iterator* p, std._Tree_nod._Node* _Pnode, std._Tree_val* _Plist)
     {
         *(int*)p = (int)_Pnode;
-        return (std.bq*)p;
+        return (std._Tree_unchecked_const_iterator*)p;
     }
 
-    internal static unsafe std.bv* ConstructTreeValue(std.bv* p, std.ay* _Parg, std.bs* _Al)
+    internal static unsafe std._Tree_nod* ConstructTreeValue(std._Tree_nod* p, std.less_GUID* _Parg, std.allocator_pair_GUID_IObject* _Al)
     {
-        return (std.bv*)p;
+        return (std._Tree_nod*)p;
     }
 
-    internal static unsafe std.bv._Node* AllocateNode(std.bx* p, uint _Count)
+    internal static unsafe std._Tree_nod._Node* AllocateNode(std.allocator_Tree_node* p, uint _Count)
     {
-        return (std.bv._Node*)ajs(_Count, 0);
+        return (std._Tree_nod._Node*)AllocateNodeArray(_Count, 0);
     }
 
-    internal static unsafe std.cc* ConstructTreeTraits(std.cc* p, std.ay _Parg)
+    internal static unsafe std._Tmap_traits* ConstructTreeTraits(std._Tmap_traits* p, std.less_GUID _Parg)
     {
-        return (std.cc*)p;
+        return (std._Tmap_traits*)p;
     }
 
     internal static unsafe QUARK.FILE_SYS.IFile** ForwardFilePointer(QUARK.FILE_SYS.IFile** _Val)
@@ -1496,7 +1496,7 @@ internal static partial class Module1
         return (QUARK.FILE_SYS.IFile**)_Arg;
     }
 
-    internal static unsafe void ConstructFileElement(std.ea* _Alval, QUARK.FILE_SYS.IFile** _Pdest, QUARK.FILE_SYS.IFile** _Src)
+    internal static unsafe void ConstructFileElement(std.allocator_IFile* _Alval, QUARK.FILE_SYS.IFile** _Pdest, QUARK.FILE_SYS.IFile** _Src)
     {
         if (_Pdest != null)
         {
@@ -1504,10 +1504,10 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe std.bo* TreeInsertAt(std.bn* p, std.bo* s, std.ax _Where, std.br* _Val)
+    internal static unsafe std._Tree_const_iterator* TreeInsertAt(std._Tree* p, std._Tree_const_iterator* s, std._Tree_iterator _Where, std.pair_GUID_IObject* _Val)
     {
-        ajt(p, s, _Where, akg((std.bw*)p, _Val));
-        return (std.bo*)s;
+        TreeInsertNode(p, s, _Where, CreateTreeNode((std._Tree_val*)p, _Val));
+        return (std._Tree_const_iterator*)s;
     }
 
     internal static unsafe void SwapBytes(sbyte* _Left, sbyte* _Right)
@@ -1517,22 +1517,22 @@ internal static partial class Module1
         *_Right = left;
     }
 
-    internal static unsafe std.br* ForwardValue(std.br* _Val)
+    internal static unsafe std.pair_GUID_IObject* ForwardValue(std.pair_GUID_IObject* _Val)
     {
-        return (std.br*)_Val;
+        return (std.pair_GUID_IObject*)_Val;
     }
 
-    internal static unsafe void DestroyTreeValue(std.bs* _Alval, std.br* _Pdest)
+    internal static unsafe void DestroyTreeValue(std.allocator_pair_GUID_IObject* _Alval, std.pair_GUID_IObject* _Pdest)
     {
     
     }
 
-    internal static unsafe _GUID* ValueKey(std.br* _Val)
+    internal static unsafe _GUID* ValueKey(std.pair_GUID_IObject* _Val)
     {
         return (_GUID*)_Val;
     }
 
-    internal static unsafe QUARK.FILE_SYS.IFile** UninitializedMoveFiles(std.dy* p, QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last, QUARK.FILE_SYS.IFile** _Ptr)
+    internal static unsafe QUARK.FILE_SYS.IFile** UninitializedMoveFiles(std.vector_IFile* p, QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last, QUARK.FILE_SYS.IFile** _Ptr)
     {
         // The element count times 4 gives bytes. memmove allows the source and destination to
         // overlap. The result points just past the last element copied.
@@ -1540,7 +1540,7 @@ internal static partial class Module1
         return (QUARK.FILE_SYS.IFile**)((nint)memmove((void*)_Ptr, (void*)_First, byteCount) + (int)byteCount);
     }
 
-    internal static unsafe void DestroyFileRangeAlloc(QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last, std.ea* _Al)
+    internal static unsafe void DestroyFileRangeAlloc(QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last, std.allocator_IFile* _Al)
     {
     
     }
@@ -1550,17 +1550,17 @@ internal static partial class Module1
         return (QUARK.IObject**)_Arg;
     }
 
-    internal static unsafe std.bx* ConstructNodeAllocatorFrom(std.bx* p, std.bs* s)
+    internal static unsafe std.allocator_Tree_node* ConstructNodeAllocatorFrom(std.allocator_Tree_node* p, std.allocator_pair_GUID_IObject* s)
     {
-        return (std.bx*)p;
+        return (std.allocator_Tree_node*)p;
     }
 
-    internal static unsafe void DestroyValue(std.bs* p, std.br* _Ptr)
+    internal static unsafe void DestroyValue(std.allocator_pair_GUID_IObject* p, std.pair_GUID_IObject* _Ptr)
     {
     
     }
 
-    internal static unsafe void ConstructFileAt(std.ea* p, QUARK.FILE_SYS.IFile** _Ptr, QUARK.FILE_SYS.IFile** _Val)
+    internal static unsafe void ConstructFileAt(std.allocator_IFile* p, QUARK.FILE_SYS.IFile** _Ptr, QUARK.FILE_SYS.IFile** _Val)
     {
         if (_Ptr != null)
         {
@@ -1568,49 +1568,49 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe uint TreeSize(std.bn* p)
+    internal static unsafe uint TreeSize(std._Tree* p)
     {
         return (uint)*(int *)((nint)p + (System.IntPtr)8);
     }
 
-    internal static unsafe std.ax* ConstructTreeIterator(std.ax* p)
+    internal static unsafe std._Tree_iterator* ConstructTreeIterator(std._Tree_iterator* p)
     {
         *(int*)p = 0;
-        return (std.ax*)p;
+        return (std._Tree_iterator*)p;
     }
 
-    internal static unsafe std.ax* TreeIteratorDecrement(std.ax* p)
+    internal static unsafe std._Tree_iterator* TreeIteratorDecrement(std._Tree_iterator* p)
     {
-        aka((std.bq*)p);
-        return (std.ax*)p;
+        NodeIteratorDecrement((std._Tree_unchecked_const_iterator*)p);
+        return (std._Tree_iterator*)p;
     }
 
-    internal static unsafe uint TreeMaxSize(std.bn* p)
+    internal static unsafe uint TreeMaxSize(std._Tree* p)
     {
         // Cap on tree node count: 214748364 is int.MaxValue / 10, rounded down.
         return 214748364;
     }
 
-    internal static unsafe std.bq* ConstructNodeIterator(std.bq* p)
+    internal static unsafe std._Tree_unchecked_const_iterator* ConstructNodeIterator(std._Tree_unchecked_const_iterator* p)
     {
         *(int*)p = 0;
-        return (std.bq*)p;
+        return (std._Tree_unchecked_const_iterator*)p;
     }
 
-    internal static unsafe std.bo* ConstTreeIteratorDecrement(std.bo* p)
+    internal static unsafe std._Tree_const_iterator* ConstTreeIteratorDecrement(std._Tree_const_iterator* p)
     {
-        aka((std.bq*)p);
-        return (std.bo*)p;
+        NodeIteratorDecrement((std._Tree_unchecked_const_iterator*)p);
+        return (std._Tree_const_iterator*)p;
     }
 
-    internal static unsafe uint NodeAllocatorMaxSize(std.bs* p)
+    internal static unsafe uint NodeAllocatorMaxSize(std.allocator_pair_GUID_IObject* p)
     {
         return 214748364;
     }
 
-    internal static unsafe std.br* ForwardTreeValue(std.br* _Arg)
+    internal static unsafe std.pair_GUID_IObject* ForwardTreeValue(std.pair_GUID_IObject* _Arg)
     {
-        return (std.br*)_Arg;
+        return (std.pair_GUID_IObject*)_Arg;
     }
 
     internal static unsafe sbyte* ForwardByte(sbyte* _Arg)
@@ -1618,7 +1618,7 @@ internal static partial class Module1
         return _Arg;
     }
 
-    internal static unsafe QUARK.FILE_SYS.IFile** UninitializedMoveFilesAlloc(QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last, QUARK.FILE_SYS.IFile** _Dest, std.ea* _Al)
+    internal static unsafe QUARK.FILE_SYS.IFile** UninitializedMoveFilesAlloc(QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last, QUARK.FILE_SYS.IFile** _Dest, std.allocator_IFile* _Al)
     {
         uint byteCount = (uint)(int)(((nint)_Last - (nint)_First >> 2) * 4);
         return (QUARK.FILE_SYS.IFile**)((nint)memmove((void*)_Dest, (void*)_First, byteCount) + (int)byteCount);
@@ -1629,19 +1629,19 @@ internal static partial class Module1
         return new std._Scalar_ptr_iterator_tag();
     }
 
-    internal static unsafe void DestroyFileRangeAlloc(QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last, std.ea* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroyFileRangeAlloc(QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last, std.allocator_IFile* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
     {
     
     }
 
-    internal static unsafe void DestroyTreeValuePointer(std.br* _Ptr)
+    internal static unsafe void DestroyTreeValuePointer(std.pair_GUID_IObject* _Ptr)
     {
         return;
     }
 
-    internal static unsafe std.bo* ForwardConstIterator(std.bo* _Arg)
+    internal static unsafe std._Tree_const_iterator* ForwardConstIterator(std._Tree_const_iterator* _Arg)
     {
-        return (std.bo*)_Arg;
+        return (std._Tree_const_iterator*)_Arg;
     }
 
     internal static unsafe bool* ForwardBool(bool* _Arg)
@@ -1654,15 +1654,15 @@ internal static partial class Module1
         return null;
     }
 
-    internal static unsafe QUARK.FILE_SYS.IFile** UninitializedMoveFilesScalar(QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last, QUARK.FILE_SYS.IFile** _Dest, std.ea* __unnamed003, QUARK.FILE_SYS.IFile** __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
+    internal static unsafe QUARK.FILE_SYS.IFile** UninitializedMoveFilesScalar(QUARK.FILE_SYS.IFile** _First, QUARK.FILE_SYS.IFile** _Last, QUARK.FILE_SYS.IFile** _Dest, std.allocator_IFile* __unnamed003, QUARK.FILE_SYS.IFile** __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
     {
         uint byteCount = (uint)(int)(((nint)_Last - (nint)_First >> 2) * 4);
         return (QUARK.FILE_SYS.IFile**)((nint)memmove((void*)_Dest, (void*)_First, byteCount) + (int)byteCount);
     }
 
-    internal static unsafe std.bo* MoveConstIterator(std.bo* _Arg)
+    internal static unsafe std._Tree_const_iterator* MoveConstIterator(std._Tree_const_iterator* _Arg)
     {
-        return (std.bo*)_Arg;
+        return (std._Tree_const_iterator*)_Arg;
     }
 
     internal static unsafe bool* MoveBool(bool* _Arg)
@@ -1736,7 +1736,7 @@ internal static partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.ep* AssignLocaleHolder(std.ep* p, std.ep* s)
+    internal static unsafe std.locale_holder* AssignLocaleHolder(std.locale_holder* p, std.locale_holder* s)
     {
         return p;
     }
@@ -1939,14 +1939,14 @@ internal static partial class Module1
         return s;
     }
 
-    internal static unsafe uint AddRefFile(QUARK.ey* p)
+    internal static unsafe uint AddRefFile(QUARK.FileImpl* p)
     {
         return (uint)InterlockedIncrement((int*)((nint)p + 20));
     }
 
-    internal static unsafe std.bh* FileInterfaces(QUARK.ey* p)
+    internal static unsafe std.map_GUID_IObject* FileInterfaces(QUARK.FileImpl* p)
     {
-        return (std.bh*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
     }
 
     internal static unsafe void InitDirContainer(QUARK.FILE_SYS.DirContainer* p)
@@ -1956,7 +1956,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyDirContainer(QUARK.FILE_SYS.DirContainer* p)
     {
-        aof((std.bi*)((nint)p + (System.IntPtr)24));
+        FreeDirVector((std.vector_IDir*)((nint)p + (System.IntPtr)24));
     }
 
     internal static unsafe int DirContainerCount(QUARK.FILE_SYS.DirContainer* p)
@@ -1964,26 +1964,26 @@ internal static partial class Module1
         return (int)(*(int *)((nint)p + (System.IntPtr)24 + (System.IntPtr)4) - *(int *)((nint)p + (System.IntPtr)24)) >> 2;
     }
 
-    internal static unsafe std.bi* ConstructDirVector(std.bi* p)
+    internal static unsafe std.vector_IDir* ConstructDirVector(std.vector_IDir* p)
     {
         *(int *)p = 0;
         *(int *)((nint)p + (System.IntPtr)4) = 0;
         *(int *)((nint)p + (System.IntPtr)8) = 0;
-        return (std.bi*)p;
+        return (std.vector_IDir*)p;
     }
 
-    internal static unsafe void PushBackDir(std.bi* p, QUARK.FILE_SYS.IDir** _Val)
+    internal static unsafe void PushBackDir(std.vector_IDir* p, QUARK.FILE_SYS.IDir** _Val)
     {
         uint last = (uint)*(int *)((nint)p + 4);
         // Same aliasing guard as PushBackFile: an element that comes from this vector is re-read
-        // by index after ape may move the storage.
+        // by index after DirVectorReserve may move the storage.
         bool inside = !((nuint)_Val >= last) && !((uint)*(int *)p > (nuint)_Val);
         if (inside)
         {
             nint index = (nint)_Val - *(int *)p >> 2;
             if ((int)last == *(int *)((nint)p + 8))
             {
-                ape(p, 1u);
+                DirVectorReserve(p, 1u);
             }
             QUARK.FILE_SYS.IDir** source = (QUARK.FILE_SYS.IDir**)(index * 4 + *(int *)p);
             QUARK.FILE_SYS.IDir** target = (QUARK.FILE_SYS.IDir**)*(int *)((nint)p + 4);
@@ -1996,7 +1996,7 @@ internal static partial class Module1
         {
             if ((int)last == *(int *)((nint)p + 8))
             {
-                ape(p, 1u);
+                DirVectorReserve(p, 1u);
             }
             QUARK.FILE_SYS.IDir** target = (QUARK.FILE_SYS.IDir**)*(int *)((nint)p + 4);
             if (target != null)
@@ -2007,7 +2007,7 @@ internal static partial class Module1
         *(int *)((nint)p + 4) = *(int *)((nint)p + 4) + 4;
     }
 
-    internal static unsafe void TidyDirVector(std.bi* p)
+    internal static unsafe void TidyDirVector(std.vector_IDir* p)
     {
         if (*(int *)p != 0)
         {
@@ -2019,61 +2019,61 @@ internal static partial class Module1
         *(int *)((nint)p + 8) = 0;
     }
 
-    internal static unsafe std.fb* DirVectorBegin(std.bi* p, std.fb* s)
+    internal static unsafe std._Vector_iterator_IDir* DirVectorBegin(std.vector_IDir* p, std._Vector_iterator_IDir* s)
     {
         *(int*)s = *(int *)p;
-        return (std.fb*)s;
+        return (std._Vector_iterator_IDir*)s;
     }
 
-    internal static unsafe std.fb* DirVectorEnd(std.bi* p, std.fb* s)
+    internal static unsafe std._Vector_iterator_IDir* DirVectorEnd(std.vector_IDir* p, std._Vector_iterator_IDir* s)
     {
         *(int*)s = *(int *)((nint)p + (System.IntPtr)4);
-        return (std.fb*)s;
+        return (std._Vector_iterator_IDir*)s;
     }
 
-    internal static unsafe uint DirVectorSize(std.bi* p)
+    internal static unsafe uint DirVectorSize(std.vector_IDir* p)
     {
         return (uint)(*(int *)((nint)p + (System.IntPtr)4) - *(int *)p) >> 2;
     }
 
-    internal static unsafe uint AddRefContainer(QUARK.bj* p)
+    internal static unsafe uint AddRefContainer(QUARK.DirContainerImpl* p)
     {
         return (uint)InterlockedIncrement((int*)((nint)p + 20));
     }
 
-    internal static unsafe std.bh* ContainerInterfaces(QUARK.bj* p)
+    internal static unsafe std.map_GUID_IObject* ContainerInterfaces(QUARK.DirContainerImpl* p)
     {
-        return (std.bh*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
     }
 
-    internal static unsafe uint AddRefSystemContainer(QUARK.fc* p)
+    internal static unsafe uint AddRefSystemContainer(QUARK.SystemDirContainerImpl* p)
     {
         return (uint)InterlockedIncrement((int*)((nint)p + 20));
     }
 
-    internal static unsafe std.bh* SystemContainerInterfaces(QUARK.fc* p)
+    internal static unsafe std.map_GUID_IObject* SystemContainerInterfaces(QUARK.SystemDirContainerImpl* p)
     {
-        return (std.bh*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool DirIteratorNotEqual(std.fa* p, std.fa* _Right)
+    internal static unsafe bool DirIteratorNotEqual(std._Vector_const_iterator_IDir* p, std._Vector_const_iterator_IDir* _Right)
     {
         return *(int *)p != *(int *)_Right;
     }
 
-    internal static unsafe void DestroyDirRange(std.bi* p, QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last)
+    internal static unsafe void DestroyDirRange(std.vector_IDir* p, QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last)
     {
     
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool DirVectorInside(std.bi* p, QUARK.FILE_SYS.IDir** _Ptr)
+    internal static unsafe bool DirVectorInside(std.vector_IDir* p, QUARK.FILE_SYS.IDir** _Ptr)
     {
         return !((nuint)_Ptr >= (uint)*(int *)((nint)p + 4)) && !((uint)*(int *)p > (nuint)_Ptr);
     }
 
-    internal static unsafe void DestroyDirVector(std.bi* p)
+    internal static unsafe void DestroyDirVector(std.vector_IDir* p)
     {
         if (*(int *)p != 0)
         {
@@ -2085,58 +2085,58 @@ internal static partial class Module1
         *(int *)((nint)p + 8) = 0;
     }
 
-    internal static unsafe void DestroyDirElements(std.bi* p, QUARK.FILE_SYS.IDir** s, QUARK.FILE_SYS.IDir** t)
+    internal static unsafe void DestroyDirElements(std.vector_IDir* p, QUARK.FILE_SYS.IDir** s, QUARK.FILE_SYS.IDir** t)
     {
     
     }
 
-    internal static unsafe std.bp* ConstructDirVectorValue(std.bp* p, std.bz* _Al)
+    internal static unsafe std._Vector_val_IDir* ConstructDirVectorValue(std._Vector_val_IDir* p, std.allocator_IDir* _Al)
     {
         *(int *)p = 0;
         *(int *)((nint)p + (System.IntPtr)4) = 0;
         *(int *)((nint)p + (System.IntPtr)8) = 0;
-        return (std.bp*)p;
+        return (std._Vector_val_IDir*)p;
     }
 
-    internal static unsafe void DestroyDirVectorValue(std.bp* p)
+    internal static unsafe void DestroyDirVectorValue(std._Vector_val_IDir* p)
     {
         return;
     }
 
-    internal static unsafe std.bz* ConstructDirAllocator(std.bz* p)
+    internal static unsafe std.allocator_IDir* ConstructDirAllocator(std.allocator_IDir* p)
     {
-        return (std.bz*)p;
+        return (std.allocator_IDir*)p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.bz* AssignDirAllocator(std.bz* p, std.bz* s)
+    internal static unsafe std.allocator_IDir* AssignDirAllocator(std.allocator_IDir* p, std.allocator_IDir* s)
     {
         return p;
     }
 
-    internal static unsafe std.fb* ConstructDirIterator(std.fb* p, QUARK.FILE_SYS.IDir** _Parg, std._Container_base0* _Pvector)
+    internal static unsafe std._Vector_iterator_IDir* ConstructDirIterator(std._Vector_iterator_IDir* p, QUARK.FILE_SYS.IDir** _Parg, std._Container_base0* _Pvector)
     {
         *(int*)p = (int)_Parg;
-        return (std.fb*)p;
+        return (std._Vector_iterator_IDir*)p;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool DirIteratorEqual(std.fa* p, std.fa* _Right)
+    internal static unsafe bool DirIteratorEqual(std._Vector_const_iterator_IDir* p, std._Vector_const_iterator_IDir* _Right)
     {
         return *(int *)p == *(int *)_Right;
     }
 
-    internal static unsafe uint DirVectorCapacity(std.bi* p)
+    internal static unsafe uint DirVectorCapacity(std.vector_IDir* p)
     {
         return (uint)(*(int *)((nint)p + (System.IntPtr)8) - *(int *)p) >> 2;
     }
 
-    internal static unsafe uint DirVectorMaxSize(std.bi* p)
+    internal static unsafe uint DirVectorMaxSize(std.vector_IDir* p)
     {
         return 1073741823;
     }
 
-    internal static unsafe uint DirVectorGrowTo(std.bi* p, uint _Count)
+    internal static unsafe uint DirVectorGrowTo(std.vector_IDir* p, uint _Count)
     {
         // Same growth rule as FileVectorGrowTo: 1.5 times capacity, capped, and never less than
         // _Count.
@@ -2146,28 +2146,28 @@ internal static partial class Module1
         return grown < _Count ? _Count : grown;
     }
 
-    internal static unsafe void DeallocateDirs(std.bz* p, QUARK.FILE_SYS.IDir** _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateDirs(std.allocator_IDir* p, QUARK.FILE_SYS.IDir** _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe std.fa* ConstructConstDirIterator(std.fa* p, QUARK.FILE_SYS.IDir** _Parg, std._Container_base0* _Pvector)
+    internal static unsafe std._Vector_const_iterator_IDir* ConstructConstDirIterator(std._Vector_const_iterator_IDir* p, QUARK.FILE_SYS.IDir** _Parg, std._Container_base0* _Pvector)
     {
         *(int*)p = (int)_Parg;
-        return (std.fa*)p;
+        return (std._Vector_const_iterator_IDir*)p;
     }
 
-    internal static unsafe void CompatibleDirIterator(std.fa* p, std.fa* s)
+    internal static unsafe void CompatibleDirIterator(std._Vector_const_iterator_IDir* p, std._Vector_const_iterator_IDir* s)
     {
     
     }
 
-    internal static unsafe QUARK.FILE_SYS.IDir** AllocateDirs(std.bz* p, uint _Count)
+    internal static unsafe QUARK.FILE_SYS.IDir** AllocateDirs(std.allocator_IDir* p, uint _Count)
     {
-        return (QUARK.FILE_SYS.IDir**)aqc(_Count, 0);
+        return (QUARK.FILE_SYS.IDir**)AllocateDirArray(_Count, 0);
     }
 
-    internal static unsafe uint DirAllocatorMaxSize(std.bz* p)
+    internal static unsafe uint DirAllocatorMaxSize(std.allocator_IDir* p)
     {
         return 1073741823;
     }
@@ -2182,7 +2182,7 @@ internal static partial class Module1
         return (QUARK.FILE_SYS.IDir**)_Arg;
     }
 
-    internal static unsafe void ConstructDirElement(std.bz* _Alval, QUARK.FILE_SYS.IDir** _Pdest, QUARK.FILE_SYS.IDir** _Src)
+    internal static unsafe void ConstructDirElement(std.allocator_IDir* _Alval, QUARK.FILE_SYS.IDir** _Pdest, QUARK.FILE_SYS.IDir** _Src)
     {
         if (_Pdest != null)
         {
@@ -2197,18 +2197,18 @@ internal static partial class Module1
         return (QUARK.FILE_SYS.IDir**)((int)byteCount + (nint)_Dest);
     }
 
-    internal static unsafe void DestroyDirRangeAlloc(QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last, std.bz* _Al)
+    internal static unsafe void DestroyDirRangeAlloc(QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last, std.allocator_IDir* _Al)
     {
     
     }
 
-    internal static unsafe QUARK.FILE_SYS.IDir** UninitializedMoveDirs(std.bi* p, QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last, QUARK.FILE_SYS.IDir** _Ptr)
+    internal static unsafe QUARK.FILE_SYS.IDir** UninitializedMoveDirs(std.vector_IDir* p, QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last, QUARK.FILE_SYS.IDir** _Ptr)
     {
         uint byteCount = (uint)(int)(((nint)_Last - (nint)_First >> 2) * 4);
         return (QUARK.FILE_SYS.IDir**)((nint)memmove((void*)_Ptr, (void*)_First, byteCount) + (int)byteCount);
     }
 
-    internal static unsafe void ConstructDirAt(std.bz* p, QUARK.FILE_SYS.IDir** _Ptr, QUARK.FILE_SYS.IDir** _Val)
+    internal static unsafe void ConstructDirAt(std.allocator_IDir* p, QUARK.FILE_SYS.IDir** _Ptr, QUARK.FILE_SYS.IDir** _Val)
     {
         if (_Ptr != null)
         {
@@ -2228,12 +2228,12 @@ internal static partial class Module1
         return (QUARK.FILE_SYS.IDir**)((int)byteCount + (nint)_Dest);
     }
 
-    internal static unsafe void DestroyDirRangeAlloc(QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last, std.bz* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroyDirRangeAlloc(QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last, std.allocator_IDir* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
     {
     
     }
 
-    internal static unsafe QUARK.FILE_SYS.IDir** UninitializedMoveDirsAlloc(QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last, QUARK.FILE_SYS.IDir** _Dest, std.bz* _Al)
+    internal static unsafe QUARK.FILE_SYS.IDir** UninitializedMoveDirsAlloc(QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last, QUARK.FILE_SYS.IDir** _Dest, std.allocator_IDir* _Al)
     {
         uint byteCount = (uint)(int)(((nint)_Last - (nint)_First >> 2) * 4);
         return (QUARK.FILE_SYS.IDir**)((nint)memmove((void*)_Dest, (void*)_First, byteCount) + (int)byteCount);
@@ -2244,7 +2244,7 @@ internal static partial class Module1
         return null;
     }
 
-    internal static unsafe QUARK.FILE_SYS.IDir** UninitializedMoveDirsScalar(QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last, QUARK.FILE_SYS.IDir** _Dest, std.bz* __unnamed003, QUARK.FILE_SYS.IDir** __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
+    internal static unsafe QUARK.FILE_SYS.IDir** UninitializedMoveDirsScalar(QUARK.FILE_SYS.IDir** _First, QUARK.FILE_SYS.IDir** _Last, QUARK.FILE_SYS.IDir** _Dest, std.allocator_IDir* __unnamed003, QUARK.FILE_SYS.IDir** __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
     {
         uint byteCount = (uint)(int)(((nint)_Last - (nint)_First >> 2) * 4);
         return (QUARK.FILE_SYS.IDir**)((nint)memmove((void*)_Dest, (void*)_First, byteCount) + (int)byteCount);
@@ -2273,37 +2273,37 @@ internal static partial class Module1
         return IsEqualGUID(guidOne, guidOther);
     }
 
-    internal static unsafe int GetDefaultDirectory(QUARK.FILE_SYS.SystemDirContainer* p, QUARK.ba* dir)
+    internal static unsafe int GetDefaultDirectory(QUARK.FILE_SYS.SystemDirContainer* p, QUARK.DirPtr* dir)
     {
-        // Passes 1024 to aqr unchanged, together with the output directory holder.
-        return (int)aqr(p, 1024, dir);
+        // Passes 1024 to GetDirectory unchanged, together with the output directory holder.
+        return (int)GetDirectory(p, 1024, dir);
     }
 
-    internal static unsafe uint AddRefFactory(QUARK.bg* p)
+    internal static unsafe uint AddRefFactory(QUARK.FactoryImpl* p)
     {
         return (uint)InterlockedIncrement((int*)((nint)p + 20));
     }
 
-    internal static unsafe std.bh* FactoryInterfaces(QUARK.bg* p)
+    internal static unsafe std.map_GUID_IObject* FactoryInterfaces(QUARK.FactoryImpl* p)
     {
-        return (std.bh*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
     }
 
-    internal static unsafe std.bi* ConstructDirVector(std.bi* p, uint _Count, QUARK.FILE_SYS.IDir** _Val)
+    internal static unsafe std.vector_IDir* ConstructDirVector(std.vector_IDir* p, uint _Count, QUARK.FILE_SYS.IDir** _Val)
     {
         *(int *)p = 0;
         *(int *)((nint)p + (System.IntPtr)4) = 0;
         *(int *)((nint)p + (System.IntPtr)8) = 0;
-        ard(p, _Count, _Val);
-        return (std.bi*)p;
+        DirVectorConstructN(p, _Count, _Val);
+        return (std.vector_IDir*)p;
     }
 
-    internal static unsafe QUARK.FILE_SYS.IDir** DirVectorAt(std.bi* p, uint _Pos)
+    internal static unsafe QUARK.FILE_SYS.IDir** DirVectorAt(std.vector_IDir* p, uint _Pos)
     {
         return (QUARK.FILE_SYS.IDir**)((int)(_Pos * 4u) + *(int *)p);
     }
 
-    internal static unsafe QUARK.FILE_SYS.IDir** FillDirs(std.bi* p, QUARK.FILE_SYS.IDir** _Ptr, uint _Count, QUARK.FILE_SYS.IDir** _Pval)
+    internal static unsafe QUARK.FILE_SYS.IDir** FillDirs(std.vector_IDir* p, QUARK.FILE_SYS.IDir** _Ptr, uint _Count, QUARK.FILE_SYS.IDir** _Pval)
     {
         QUARK.FILE_SYS.IDir** target = _Ptr;
         for (uint remaining = _Count; remaining > 0u; remaining--)
@@ -2321,7 +2321,7 @@ internal static partial class Module1
         return (QUARK.FILE_SYS.IDir**)_Val;
     }
 
-    internal static unsafe void UninitializedFillDirs(QUARK.FILE_SYS.IDir** _First, uint _Count, QUARK.FILE_SYS.IDir** _Pval, std.bz* _Al)
+    internal static unsafe void UninitializedFillDirs(QUARK.FILE_SYS.IDir** _First, uint _Count, QUARK.FILE_SYS.IDir** _Pval, std.allocator_IDir* _Al)
     {
         QUARK.FILE_SYS.IDir** target = _First;
         for (uint remaining = _Count; remaining > 0u; remaining--)
@@ -2331,7 +2331,7 @@ internal static partial class Module1
         }
     }
 
-    internal static unsafe void UninitializedFillDirsScalar(QUARK.FILE_SYS.IDir** _First, uint _Count, QUARK.FILE_SYS.IDir** _Pval, std.bz* __unnamed003, QUARK.FILE_SYS.IDir** __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
+    internal static unsafe void UninitializedFillDirsScalar(QUARK.FILE_SYS.IDir** _First, uint _Count, QUARK.FILE_SYS.IDir** _Pval, std.allocator_IDir* __unnamed003, QUARK.FILE_SYS.IDir** __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
     {
         QUARK.FILE_SYS.IDir** target = _First;
         for (uint remaining = _Count; remaining > 0u; remaining--)
@@ -2403,13 +2403,13 @@ internal static partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.af* ConstructCopy(std.af* p, std.af* _Right)
+    internal static unsafe std.basic_string_ushort* ConstructCopy(std.basic_string_ushort* p, std.basic_string_ushort* _Right)
     {
         *(int *)((nint)p + (System.IntPtr)20) = 7;
         *(int *)((nint)p + (System.IntPtr)16) = 0;
         *(short *)(void*)p = 0;
-        zx(p, _Right, 0u, uint.MaxValue);
-        return (std.af*)p;
+        StringAssign(p, _Right, 0u, uint.MaxValue);
+        return (std.basic_string_ushort*)p;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2546,7 +2546,7 @@ internal static partial class Module1
     [System.Security.SecurityCriticalAttribute]
     internal static unsafe void InitializeDefaultDomain(CrtImplementationDetails.LanguageSupport* p)
     {
-        SetHandleTarget((ib*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        SetHandleTarget((gcroot_String*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         CallInDefaultDomain();
     }
 
@@ -2554,7 +2554,7 @@ internal static partial class Module1
     [System.Security.SecurityCriticalAttribute]
     internal static unsafe void RegisterUnloadHandler(CrtImplementationDetails.LanguageSupport* p)
     {
-        SetHandleTarget((ib*)p, "The C++ module failed to load during registration for the unload events.\n");
+        SetHandleTarget((gcroot_String*)p, "The C++ module failed to load during registration for the unload events.\n");
         System.EventHandler handler = new System.EventHandler(OnDomainUnload);
         CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
@@ -2638,14 +2638,14 @@ internal static partial class Module1
     [System.Security.SecurityCriticalAttribute]
     internal static unsafe CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
     {
-        AllocHandle((ib*)p);
+        AllocHandle((gcroot_String*)p);
         return (CrtImplementationDetails.LanguageSupport*)p;
     }
 
     [System.Security.SecurityCriticalAttribute]
     internal static unsafe void DestroyLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
     {
-        FreeHandle((ib*)p);
+        FreeHandle((gcroot_String*)p);
     }
 
     [System.Security.SecurityCriticalAttribute]
@@ -2657,7 +2657,7 @@ internal static partial class Module1
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            SetHandleTarget((ib*)p, "The C++ module failed to load.\n");
+            SetHandleTarget((gcroot_String*)p, "The C++ module failed to load.\n");
             System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
@@ -2681,7 +2681,7 @@ internal static partial class Module1
             }
             // The message thrown is the one most recently set on the handle, so it names the last
             // stage that was started.
-            throw new CrtImplementationDetails.ModuleLoadException(GetHandleTarget((ib*)p), ex);
+            throw new CrtImplementationDetails.ModuleLoadException(GetHandleTarget((gcroot_String*)p), ex);
         }
         catch
         {
@@ -2689,13 +2689,13 @@ internal static partial class Module1
             {
                 CleanupAfterFailure(p, null);
             }
-            throw new CrtImplementationDetails.ModuleLoadException(GetHandleTarget((ib*)p), (System.Exception)null);
+            throw new CrtImplementationDetails.ModuleLoadException(GetHandleTarget((gcroot_String*)p), (System.Exception)null);
         }
     }
 
     [System.Security.SecuritySafeCriticalAttribute]
     [System.Diagnostics.DebuggerStepThroughAttribute]
-    internal static unsafe ib* AllocHandle(ib* p)
+    internal static unsafe gcroot_String* AllocHandle(gcroot_String* p)
     {
         // The handle starts with a null target. SetHandleTarget later gives it the failure
         // message, and FreeHandle must run exactly once to release it.
@@ -2706,7 +2706,7 @@ internal static partial class Module1
 
     [System.Security.SecurityCriticalAttribute]
     [System.Diagnostics.DebuggerStepThroughAttribute]
-    internal static unsafe void FreeHandle(ib* p)
+    internal static unsafe void FreeHandle(gcroot_String* p)
     {
         // Clears the slot after freeing, so a second call fails on a zero handle instead of
         // freeing another handle's slot.
@@ -2717,7 +2717,7 @@ internal static partial class Module1
 
     [System.Diagnostics.DebuggerStepThroughAttribute]
     [System.Security.SecurityCriticalAttribute]
-    internal static unsafe ib* SetHandleTarget(ib* p, string t)
+    internal static unsafe gcroot_String* SetHandleTarget(gcroot_String* p, string t)
     {
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int *)p);
         handle.Target = (object)t;
@@ -2725,7 +2725,7 @@ internal static partial class Module1
     }
 
     [System.Security.SecuritySafeCriticalAttribute]
-    internal static unsafe string GetHandleTarget(ib* p)
+    internal static unsafe string GetHandleTarget(gcroot_String* p)
     {
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int *)p);
         return (string)handle.Target;
@@ -2801,9 +2801,9 @@ internal static partial class Module1
 
     internal static unsafe void* DeleteFacetNode(std._Fac_node* p, uint s)
     {
-        aua(p);
-        // Bit 0 of s decides whether the node memory itself is freed. Otherwise only aua runs on
-        // it.
+        DestroyFacetNode(p);
+        // Bit 0 of s decides whether the node memory itself is freed. Otherwise only
+        // DestroyFacetNode runs on it.
         if ((s & 1u) != 0u)
         {
             delete((void*)p);
@@ -2844,21 +2844,21 @@ internal static partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.iz* CopyWString(std.iz* p, std.iz* _Right)
+    internal static unsafe std.basic_string_wchar* CopyWString(std.basic_string_wchar* p, std.basic_string_wchar* _Right)
     {
         // Frees nothing (_Built false), then copies all of _Right. A heap buffer p already held
         // would not be released here.
         TidyWString(p, false, 0u);
-        auj(p, _Right, 0u, uint.MaxValue);
-        return (std.iz*)p;
+        WStringAssign(p, _Right, 0u, uint.MaxValue);
+        return (std.basic_string_wchar*)p;
     }
 
-    internal static unsafe void DestroyWString(std.iz* p)
+    internal static unsafe void DestroyWString(std.basic_string_wchar* p)
     {
         TidyWString(p, true, 0u);
     }
 
-    internal static unsafe void TidyWString(std.iz* p, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Built, uint _Newsize)
+    internal static unsafe void TidyWString(std.basic_string_wchar* p, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Built, uint _Newsize)
     {
         // When shrinking from the heap, the first _Newsize characters are copied back inline
         // before the heap block is freed. _Newsize must be at most 7, or the inline space
@@ -2874,52 +2874,52 @@ internal static partial class Module1
         }
         *(int *)((nint)p + 20) = 7;
         *(int *)((nint)p + 16) = (int)_Newsize;
-        *(short*)((int)(_Newsize * 2u) + (nint)ayn(p)) = 0;
+        *(short*)((int)(_Newsize * 2u) + (nint)WStringBuffer(p)) = 0;
     }
 
-    internal static unsafe std.jf* ConstructWStringValue(std.jf* p, std.jd* _Al)
+    internal static unsafe std._String_val_wchar* ConstructWStringValue(std._String_val_wchar* p, std.allocator_wchar* _Al)
     {
-        return (std.jf*)p;
+        return (std._String_val_wchar*)p;
     }
 
-    internal static unsafe void DestroyWStringValue(std.jf* p)
+    internal static unsafe void DestroyWStringValue(std._String_val_wchar* p)
     {
         return;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.jd* AssignWCharAllocator(std.jd* p, std.jd* s)
+    internal static unsafe std.allocator_wchar* AssignWCharAllocator(std.allocator_wchar* p, std.allocator_wchar* s)
     {
         return p;
     }
 
-    internal static unsafe uint WStringSize(std.iz* p)
+    internal static unsafe uint WStringSize(std.basic_string_wchar* p)
     {
         return (uint)*(int *)((nint)p + (System.IntPtr)16);
     }
 
-    internal static unsafe void WStringEos(std.iz* p, uint _Newsize)
+    internal static unsafe void WStringEos(std.basic_string_wchar* p, uint _Newsize)
     {
         *(int *)((nint)p + 16) = (int)_Newsize;
-        *(short*)((int)(_Newsize * 2u) + (nint)ayn(p)) = 0;
+        *(short*)((int)(_Newsize * 2u) + (nint)WStringBuffer(p)) = 0;
     }
 
-    internal static unsafe void DeallocateWChars(std.jd* p, char* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateWChars(std.allocator_wchar* p, char* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe uint WStringMaxSize(std.iz* p)
+    internal static unsafe uint WStringMaxSize(std.basic_string_wchar* p)
     {
         return 2147483646;
     }
 
-    internal static unsafe char* AllocateWChars(std.jd* p, uint _Count)
+    internal static unsafe char* AllocateWChars(std.allocator_wchar* p, uint _Count)
     {
-        return (char*)ava(_Count, 0);
+        return (char*)AllocateWCharArray(_Count, 0);
     }
 
-    internal static unsafe uint WCharAllocatorMaxSize(std.jd* p)
+    internal static unsafe uint WCharAllocatorMaxSize(std.allocator_wchar* p)
     {
         return 2147483647;
     }

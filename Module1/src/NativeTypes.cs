@@ -12,44 +12,44 @@ namespace std
     internal struct _Iterator_base0 { }
     internal struct _Iterator_base12 { }
     internal struct _Scalar_ptr_iterator_tag { }
-    internal struct af { }
-    internal struct ag { }
-    internal struct ai { }
-    internal struct ax { }
-    internal struct ay { }
+    internal struct _String_val_ushort { }
+    internal struct _String_val_wchar { }
+    internal struct _Tmap_traits { }
+    internal struct _Tree { }
+    internal struct _Tree_const_iterator { }
+    internal struct _Tree_iterator { }
+    internal struct _Tree_unchecked_const_iterator { }
+    internal struct _Tree_val { }
+    internal struct _Vector_const_iterator_IDir { }
+    internal struct _Vector_iterator_IDir { }
+    internal struct _Vector_val_IDir { }
+    internal struct _Vector_val_IFile { }
+    internal struct allocator_IDir { }
+    internal struct allocator_IFile { }
+    internal struct allocator_Tree_node { }
+    internal struct allocator_pair_GUID_IObject { }
+    internal struct allocator_ushort { }
+    internal struct allocator_wchar { }
     internal struct bad_cast { }
-    internal struct bb { }
-    internal struct be { }
-    internal struct bh { }
-    internal struct bi { }
-    internal struct bk { }
-    internal struct bl { }
-    internal struct bm { }
-    internal struct bn { }
-    internal struct bo { }
-    internal struct bp { }
-    internal struct bq { }
-    internal struct br { }
-    internal struct bs { }
-    internal struct bw { }
-    internal struct bx { }
-    internal struct bz { }
-    internal struct cc { }
-    internal struct cx { }
-    internal struct dy { }
-    internal struct ea { }
-    internal struct ed { }
-    internal struct ep { }
+    internal struct basic_ios_ushort { }
+    internal struct basic_ostream_ushort { }
+    internal struct basic_ostringstream_ushort { }
+    internal struct basic_streambuf_ushort { }
+    internal struct basic_string_ushort { }
+    internal struct basic_string_wchar { }
+    internal struct basic_stringbuf_ushort { }
+    internal struct ctype_ushort { }
     internal struct exception { }
-    internal struct fa { }
-    internal struct fb { }
     internal struct gl { }
-    internal struct iz { }
-    internal struct jd { }
-    internal struct jf { }
+    internal struct less_GUID { }
+    internal struct locale_holder { }
+    internal struct map_GUID_IObject { }
+    internal struct pair_GUID_IObject { }
     internal struct runtime_error { }
     internal struct system_error { }
-    internal struct bv
+    internal struct vector_IDir { }
+    internal struct vector_IFile { }
+    internal struct _Tree_nod
     {
         internal struct _Node { }
     }
@@ -67,16 +67,16 @@ namespace std
 
 namespace QUARK
 {
+    internal struct DirContainerImpl { }
+    internal struct DirContentsImpl { }
+    internal struct DirImpl { }
+    internal struct DirPtr { }
+    internal struct FactoryImpl { }
+    internal struct FileImpl { }
+    internal struct FilePtr { }
     internal struct IClassFactory { }
     internal struct IObject { }
-    internal struct ba { }
-    internal struct bd { }
-    internal struct bg { }
-    internal struct bj { }
-    internal struct dx { }
-    internal struct dz { }
-    internal struct ey { }
-    internal struct fc { }
+    internal struct SystemDirContainerImpl { }
 }
 
 namespace QUARK.COREREGISTRY
@@ -117,7 +117,7 @@ internal struct HINSTANCE__ { }
 internal struct _EXCEPTION_POINTERS { }
 internal struct _s__ThrowInfo { }
 internal struct QLoggerLibInterface { }
-internal struct ib { }
+internal struct gcroot_String { }
 internal enum LogType { }
 internal enum LogLevel { }
 internal enum __enative_startup_state
