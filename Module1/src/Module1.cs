@@ -1017,7 +1017,7 @@ internal static partial class Module1
 
     internal static unsafe std.map_GUID_IObject* ContentsInterfaces(QUARK.DirContentsImpl* p)
     {
-        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + 4);
     }
 
     internal static unsafe void PushBackFile(std.vector_IFile* p, QUARK.FILE_SYS.IFile** _Val)
@@ -1101,7 +1101,7 @@ internal static partial class Module1
 
     internal static unsafe std.map_GUID_IObject* DirectoryInterfaces(QUARK.DirImpl* p)
     {
-        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + 4);
     }
 
     internal static unsafe ushort StreamPutBack(std.basic_stringbuf_ushort* p, ushort _Meta)
@@ -1247,12 +1247,12 @@ internal static partial class Module1
     {
         // The node value starts at offset 12, after the left, parent and right links of 4 bytes
         // each. NodeKey and NodeValue use the same offset.
-        return (std.pair_GUID_IObject*)((nint)(*(int *)p) + (System.IntPtr)12);
+        return (std.pair_GUID_IObject*)((nint)(*(int *)p) + 12);
     }
 
     internal static unsafe std.pair_GUID_IObject* TreeIteratorPointer(std._Tree_const_iterator* p)
     {
-        return (std.pair_GUID_IObject*)((nint)(*(int *)p) + (System.IntPtr)12);
+        return (std.pair_GUID_IObject*)((nint)(*(int *)p) + 12);
     }
 
     internal static unsafe std._Tree_const_iterator* TreeFind(std._Tree* p, std._Tree_const_iterator* s, _GUID* _Keyval)
@@ -1288,17 +1288,17 @@ internal static partial class Module1
 
     internal static unsafe std._Tree_nod._Node** TreeLeftmost(std._Tree* p)
     {
-        return (std._Tree_nod._Node**)(*(int *)((nint)p + (System.IntPtr)4));
+        return (std._Tree_nod._Node**)(*(int *)((nint)p + 4));
     }
 
     internal static unsafe std._Tree_nod._Node** TreeRightmost(std._Tree* p)
     {
-        return (std._Tree_nod._Node**)((*(int *)((nint)p + (System.IntPtr)4)) + 8);
+        return (std._Tree_nod._Node**)((*(int *)((nint)p + 4)) + 8);
     }
 
     internal static unsafe std._Tree_nod._Node** TreeRoot(std._Tree* p)
     {
-        return (std._Tree_nod._Node**)((*(int *)((nint)p + (System.IntPtr)4)) + 4);
+        return (std._Tree_nod._Node**)((*(int *)((nint)p + 4)) + 4);
     }
 
     internal static unsafe void FreeTreeHead(std._Tree_val* p)
@@ -1328,12 +1328,12 @@ internal static partial class Module1
 
     internal static unsafe std._Tree_nod._Node** NodeParent(std._Tree_nod._Node* _Pnode)
     {
-        return (std._Tree_nod._Node**)((nint)_Pnode + (System.IntPtr)4);
+        return (std._Tree_nod._Node**)((nint)_Pnode + 4);
     }
 
     internal static unsafe std._Tree_nod._Node** NodeRight(std._Tree_nod._Node* _Pnode)
     {
-        return (std._Tree_nod._Node**)((nint)_Pnode + (System.IntPtr)8);
+        return (std._Tree_nod._Node**)((nint)_Pnode + 8);
     }
 
     internal static unsafe std.pair_GUID_IObject* NodeValue(std._Tree_nod._Node* _Pnode)
@@ -1343,7 +1343,7 @@ internal static partial class Module1
 
     internal static unsafe std.allocator_pair_GUID_IObject* ConstructNodeAllocator(std.allocator_pair_GUID_IObject* p)
     {
-        return (std.allocator_pair_GUID_IObject*)p;
+        return p;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -1418,18 +1418,18 @@ internal static partial class Module1
     internal static unsafe std._Tree_iterator* ConstructTreeIterator(std._Tree_iterator* p, std._Tree_nod._Node* _Pnode, std._Tree_val* _Plist)
     {
         *(int*)p = (int)_Pnode;
-        return (std._Tree_iterator*)p;
+        return p;
     }
 
     internal static unsafe std.pair_GUID_IObject* TreeIteratorDeref(std._Tree_iterator* p)
     {
-        return (std.pair_GUID_IObject*)((nint)(*(int *)p) + (System.IntPtr)12);
+        return (std.pair_GUID_IObject*)((nint)(*(int *)p) + 12);
     }
 
     internal static unsafe std._Tree_iterator* TreeIteratorIncrement(std._Tree_iterator* p)
     {
         NodeIteratorIncrement((std._Tree_unchecked_const_iterator*)p);
-        return (std._Tree_iterator*)p;
+        return p;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -1446,13 +1446,13 @@ internal static partial class Module1
     internal static unsafe std._Tree_const_iterator* ConstructConstTreeIterator(std._Tree_const_iterator* p, std._Tree_nod._Node* _Pnode, std._Tree_val* _Plist)
     {
         *(int*)p = (int)_Pnode;
-        return (std._Tree_const_iterator*)p;
+        return p;
     }
 
     internal static unsafe std._Tree_const_iterator* ConstTreeIteratorIncrement(std._Tree_const_iterator* p)
     {
         NodeIteratorIncrement((std._Tree_unchecked_const_iterator*)p);
-        return (std._Tree_const_iterator*)p;
+        return p;
     }
 
     internal static unsafe QUARK.FILE_SYS.IFile** AllocateFiles(std.allocator_IFile* p, uint _Count)
@@ -1468,12 +1468,12 @@ internal static partial class Module1
     internal static unsafe std._Tree_unchecked_const_iterator* ConstructNodeIterator(std._Tree_unchecked_const_iterator* p, std._Tree_nod._Node* _Pnode, std._Tree_val* _Plist)
     {
         *(int*)p = (int)_Pnode;
-        return (std._Tree_unchecked_const_iterator*)p;
+        return p;
     }
 
     internal static unsafe std._Tree_nod* ConstructTreeValue(std._Tree_nod* p, std.less_GUID* _Parg, std.allocator_pair_GUID_IObject* _Al)
     {
-        return (std._Tree_nod*)p;
+        return p;
     }
 
     internal static unsafe std._Tree_nod._Node* AllocateNode(std.allocator_Tree_node* p, uint _Count)
@@ -1483,7 +1483,7 @@ internal static partial class Module1
 
     internal static unsafe std._Tmap_traits* ConstructTreeTraits(std._Tmap_traits* p, std.less_GUID _Parg)
     {
-        return (std._Tmap_traits*)p;
+        return p;
     }
 
     internal static unsafe QUARK.FILE_SYS.IFile** ForwardFilePointer(QUARK.FILE_SYS.IFile** _Val)
@@ -1507,7 +1507,7 @@ internal static partial class Module1
     internal static unsafe std._Tree_const_iterator* TreeInsertAt(std._Tree* p, std._Tree_const_iterator* s, std._Tree_iterator _Where, std.pair_GUID_IObject* _Val)
     {
         TreeInsertNode(p, s, _Where, CreateTreeNode((std._Tree_val*)p, _Val));
-        return (std._Tree_const_iterator*)s;
+        return s;
     }
 
     internal static unsafe void SwapBytes(sbyte* _Left, sbyte* _Right)
@@ -1519,7 +1519,7 @@ internal static partial class Module1
 
     internal static unsafe std.pair_GUID_IObject* ForwardValue(std.pair_GUID_IObject* _Val)
     {
-        return (std.pair_GUID_IObject*)_Val;
+        return _Val;
     }
 
     internal static unsafe void DestroyTreeValue(std.allocator_pair_GUID_IObject* _Alval, std.pair_GUID_IObject* _Pdest)
@@ -1552,7 +1552,7 @@ internal static partial class Module1
 
     internal static unsafe std.allocator_Tree_node* ConstructNodeAllocatorFrom(std.allocator_Tree_node* p, std.allocator_pair_GUID_IObject* s)
     {
-        return (std.allocator_Tree_node*)p;
+        return p;
     }
 
     internal static unsafe void DestroyValue(std.allocator_pair_GUID_IObject* p, std.pair_GUID_IObject* _Ptr)
@@ -1576,13 +1576,13 @@ internal static partial class Module1
     internal static unsafe std._Tree_iterator* ConstructTreeIterator(std._Tree_iterator* p)
     {
         *(int*)p = 0;
-        return (std._Tree_iterator*)p;
+        return p;
     }
 
     internal static unsafe std._Tree_iterator* TreeIteratorDecrement(std._Tree_iterator* p)
     {
         NodeIteratorDecrement((std._Tree_unchecked_const_iterator*)p);
-        return (std._Tree_iterator*)p;
+        return p;
     }
 
     internal static unsafe uint TreeMaxSize(std._Tree* p)
@@ -1594,13 +1594,13 @@ internal static partial class Module1
     internal static unsafe std._Tree_unchecked_const_iterator* ConstructNodeIterator(std._Tree_unchecked_const_iterator* p)
     {
         *(int*)p = 0;
-        return (std._Tree_unchecked_const_iterator*)p;
+        return p;
     }
 
     internal static unsafe std._Tree_const_iterator* ConstTreeIteratorDecrement(std._Tree_const_iterator* p)
     {
         NodeIteratorDecrement((std._Tree_unchecked_const_iterator*)p);
-        return (std._Tree_const_iterator*)p;
+        return p;
     }
 
     internal static unsafe uint NodeAllocatorMaxSize(std.allocator_pair_GUID_IObject* p)
@@ -1610,7 +1610,7 @@ internal static partial class Module1
 
     internal static unsafe std.pair_GUID_IObject* ForwardTreeValue(std.pair_GUID_IObject* _Arg)
     {
-        return (std.pair_GUID_IObject*)_Arg;
+        return _Arg;
     }
 
     internal static unsafe sbyte* ForwardByte(sbyte* _Arg)
@@ -1641,7 +1641,7 @@ internal static partial class Module1
 
     internal static unsafe std._Tree_const_iterator* ForwardConstIterator(std._Tree_const_iterator* _Arg)
     {
-        return (std._Tree_const_iterator*)_Arg;
+        return _Arg;
     }
 
     internal static unsafe bool* ForwardBool(bool* _Arg)
@@ -1662,7 +1662,7 @@ internal static partial class Module1
 
     internal static unsafe std._Tree_const_iterator* MoveConstIterator(std._Tree_const_iterator* _Arg)
     {
-        return (std._Tree_const_iterator*)_Arg;
+        return _Arg;
     }
 
     internal static unsafe bool* MoveBool(bool* _Arg)
@@ -1946,7 +1946,7 @@ internal static partial class Module1
 
     internal static unsafe std.map_GUID_IObject* FileInterfaces(QUARK.FileImpl* p)
     {
-        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + 4);
     }
 
     internal static unsafe void InitDirContainer(QUARK.FILE_SYS.DirContainer* p)
@@ -1956,7 +1956,7 @@ internal static partial class Module1
 
     internal static unsafe void DestroyDirContainer(QUARK.FILE_SYS.DirContainer* p)
     {
-        FreeDirVector((std.vector_IDir*)((nint)p + (System.IntPtr)24));
+        FreeDirVector((std.vector_IDir*)((nint)p + 24));
     }
 
     internal static unsafe int DirContainerCount(QUARK.FILE_SYS.DirContainer* p)
@@ -1969,7 +1969,7 @@ internal static partial class Module1
         *(int *)p = 0;
         *(int *)((nint)p + (System.IntPtr)4) = 0;
         *(int *)((nint)p + (System.IntPtr)8) = 0;
-        return (std.vector_IDir*)p;
+        return p;
     }
 
     internal static unsafe void PushBackDir(std.vector_IDir* p, QUARK.FILE_SYS.IDir** _Val)
@@ -2022,13 +2022,13 @@ internal static partial class Module1
     internal static unsafe std._Vector_iterator_IDir* DirVectorBegin(std.vector_IDir* p, std._Vector_iterator_IDir* s)
     {
         *(int*)s = *(int *)p;
-        return (std._Vector_iterator_IDir*)s;
+        return s;
     }
 
     internal static unsafe std._Vector_iterator_IDir* DirVectorEnd(std.vector_IDir* p, std._Vector_iterator_IDir* s)
     {
         *(int*)s = *(int *)((nint)p + (System.IntPtr)4);
-        return (std._Vector_iterator_IDir*)s;
+        return s;
     }
 
     internal static unsafe uint DirVectorSize(std.vector_IDir* p)
@@ -2043,7 +2043,7 @@ internal static partial class Module1
 
     internal static unsafe std.map_GUID_IObject* ContainerInterfaces(QUARK.DirContainerImpl* p)
     {
-        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + 4);
     }
 
     internal static unsafe uint AddRefSystemContainer(QUARK.SystemDirContainerImpl* p)
@@ -2053,7 +2053,7 @@ internal static partial class Module1
 
     internal static unsafe std.map_GUID_IObject* SystemContainerInterfaces(QUARK.SystemDirContainerImpl* p)
     {
-        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + 4);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2095,7 +2095,7 @@ internal static partial class Module1
         *(int *)p = 0;
         *(int *)((nint)p + (System.IntPtr)4) = 0;
         *(int *)((nint)p + (System.IntPtr)8) = 0;
-        return (std._Vector_val_IDir*)p;
+        return p;
     }
 
     internal static unsafe void DestroyDirVectorValue(std._Vector_val_IDir* p)
@@ -2105,7 +2105,7 @@ internal static partial class Module1
 
     internal static unsafe std.allocator_IDir* ConstructDirAllocator(std.allocator_IDir* p)
     {
-        return (std.allocator_IDir*)p;
+        return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -2117,7 +2117,7 @@ internal static partial class Module1
     internal static unsafe std._Vector_iterator_IDir* ConstructDirIterator(std._Vector_iterator_IDir* p, QUARK.FILE_SYS.IDir** _Parg, std._Container_base0* _Pvector)
     {
         *(int*)p = (int)_Parg;
-        return (std._Vector_iterator_IDir*)p;
+        return p;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2154,7 +2154,7 @@ internal static partial class Module1
     internal static unsafe std._Vector_const_iterator_IDir* ConstructConstDirIterator(std._Vector_const_iterator_IDir* p, QUARK.FILE_SYS.IDir** _Parg, std._Container_base0* _Pvector)
     {
         *(int*)p = (int)_Parg;
-        return (std._Vector_const_iterator_IDir*)p;
+        return p;
     }
 
     internal static unsafe void CompatibleDirIterator(std._Vector_const_iterator_IDir* p, std._Vector_const_iterator_IDir* s)
@@ -2286,7 +2286,7 @@ internal static partial class Module1
 
     internal static unsafe std.map_GUID_IObject* FactoryInterfaces(QUARK.FactoryImpl* p)
     {
-        return (std.map_GUID_IObject*)((nint)p + (System.IntPtr)4);
+        return (std.map_GUID_IObject*)((nint)p + 4);
     }
 
     internal static unsafe std.vector_IDir* ConstructDirVector(std.vector_IDir* p, uint _Count, QUARK.FILE_SYS.IDir** _Val)
@@ -2295,7 +2295,7 @@ internal static partial class Module1
         *(int *)((nint)p + (System.IntPtr)4) = 0;
         *(int *)((nint)p + (System.IntPtr)8) = 0;
         DirVectorConstructN(p, _Count, _Val);
-        return (std.vector_IDir*)p;
+        return p;
     }
 
     internal static unsafe QUARK.FILE_SYS.IDir** DirVectorAt(std.vector_IDir* p, uint _Pos)
@@ -2409,7 +2409,7 @@ internal static partial class Module1
         *(int *)((nint)p + (System.IntPtr)16) = 0;
         *(short *)(void*)p = 0;
         StringAssign(p, _Right, 0u, uint.MaxValue);
-        return (std.basic_string_ushort*)p;
+        return p;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -2639,7 +2639,7 @@ internal static partial class Module1
     internal static unsafe CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* p)
     {
         AllocHandle((gcroot_String*)p);
-        return (CrtImplementationDetails.LanguageSupport*)p;
+        return p;
     }
 
     [System.Security.SecurityCriticalAttribute]
@@ -2850,7 +2850,7 @@ internal static partial class Module1
         // would not be released here.
         TidyWString(p, false, 0u);
         WStringAssign(p, _Right, 0u, uint.MaxValue);
-        return (std.basic_string_wchar*)p;
+        return p;
     }
 
     internal static unsafe void DestroyWString(std.basic_string_wchar* p)
@@ -2879,7 +2879,7 @@ internal static partial class Module1
 
     internal static unsafe std._String_val_wchar* ConstructWStringValue(std._String_val_wchar* p, std.allocator_wchar* _Al)
     {
-        return (std._String_val_wchar*)p;
+        return p;
     }
 
     internal static unsafe void DestroyWStringValue(std._String_val_wchar* p)
