@@ -33,8 +33,7 @@ namespace PackagerInternal
 		    try {
                 appDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\";
 				tempDir = System.IO.Path.GetTempPath();
-		        System.Diagnostics.Process thisProc = new System.Diagnostics.Process();
-		        thisProc = System.Diagnostics.Process.GetCurrentProcess();
+		        System.Diagnostics.Process thisProc = System.Diagnostics.Process.GetCurrentProcess();
 		        // The process ID makes the temp folder distinct for each running instance. Two
 		        // runs at once do not share or delete each other's files.
 		        String pid = "BlioTemp";
@@ -70,9 +69,8 @@ namespace PackagerInternal
 			set {
 				if (value == null)
 					return;
-				Asset[] items = (Asset[])value;
 				listAssets.Clear();
-				foreach (Asset item in items)
+				foreach (Asset item in value)
 					listAssets.Add(item);
 			}
 		}

@@ -143,7 +143,7 @@ namespace PackagerInternal
             return 0;
         }
 
-        public void DeleteComponenets()
+        public void DeleteComponents()
         {
             TearDownEpubTempDir();
         }
@@ -562,17 +562,17 @@ namespace PackagerInternal
                         writer.WriteEndAttribute();
                         writer.WriteEndElement();
 
-                        string ContentGeneratorname = "QuarkXPress";
+                        string generatorName = "QuarkXPress";
                         // Not guarded by the null check above. bookmetaData comes either from the
                         // deserializer or from the catch, and that is what keeps it non-null in
                         // practice.
                         if (bookmetaData.ContentGeneratorName != null && bookmetaData.ContentGeneratorName.Name != null)
                         {
-                            ContentGeneratorname = bookmetaData.ContentGeneratorName.Name;
+                            generatorName = bookmetaData.ContentGeneratorName.Name;
                         }
                         writer.WriteStartElement("meta");
                         writer.WriteAttributeString("name", "generator");
-                        writer.WriteAttributeString("content", ContentGeneratorname);
+                        writer.WriteAttributeString("content", generatorName);
                         writer.WriteEndElement();
                     writer.WriteEndElement();
                     writer.WriteStartElement("manifest");

@@ -33,7 +33,7 @@ namespace PackagerInternal
             packager.CreateTableOfContents(version);
             packager.CreateContentOPF(version);
             packager.GenerateEpubFile();
-            packager.DeleteComponenets();
+            packager.DeleteComponents();
             return 0;
         }
 
